@@ -1,0 +1,7 @@
+using UnityEngine;
+
+internal class PendingPrizeImagesData
+{
+    public GameObject prizeGroupHeadGameObject;
+    public PrizeGroups prizeGroup;
+}

@@ -1,0 +1,13 @@
+namespace UnityEngine.UI.Extensions
+{
+	/// <summary>
+	/// This interface is internal, so only code in this assembly can implement or call it.
+	/// </summary>
+	internal interface IScrollSnap
+	{
+		void ChangePage(int page);
+		void SetLerp(bool value);
+		int CurrentPage();
+		void StartScreenChange();
+	}
+}
