@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly List<Object> s_destroyQueue = new List<Object>();
         static readonly List<KeyValuePair<Object, float>> s_timedDestroys = new List<KeyValuePair<Object, float>>();
         static readonly List<SceneOperation> s_sceneOperations = new List<SceneOperation>();
+        static readonly List<Action> s_nextFrame = new List<Action>();
 
         sealed class SceneOperation
         {
@@ -49,6 +50,7 @@ namespace UnityEngine
             s_destroyQueue.Clear();
             s_timedDestroys.Clear();
             s_sceneOperations.Clear();
+            s_nextFrame.Clear();
             SceneManager.ClearEvents();
             Time.Reset();
             s_levelLoadTime = 0f;
@@ -302,6 +304,18 @@ namespace UnityEngine
 
             RunSceneOperations(false);
             RunTimedDestroys();
+            foreach (Action action in s_nextFrame.ToArray())
+            {
+                s_nextFrame.Remove(action);
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
 
             ForEachBehaviour(b => Messages.Send(b, "FixedUpdate"));
             ResumeCoroutines(Coroutine.Wait.FixedUpdate);
@@ -328,6 +342,9 @@ namespace UnityEngine
             s_behaviours.RemoveAll(b => b.m_destroyed && s_tracked.Remove(b));
             Input.EndFrame();
         }
+
+        /// <summary>Runs a callback of an outside service (store, network) at the start of the next frame, on the loop's thread.</summary>
+        internal static void AtNextFrame(Action action) { s_nextFrame.Add(action); }
 
         static void ForEachBehaviour(Action<MonoBehaviour> action, bool requireStarted = true)
         {
