@@ -11,9 +11,9 @@ public class GameData
     public static UnityEvent ResetCurrentGame = new UnityEvent();
 
     /// <summary>
-    /// Reference fields start as null, so readers must check for a value before using it.
+    /// A struct, so it holds empty values until an order row assigns it.
     /// </summary>
-    public static ItemBasicData itemBasicData = null;
+    public static ItemBasicData itemBasicData;
 
     public static UnityEvent PopUpClosed = new UnityEvent();
 
@@ -38,7 +38,7 @@ public class GameData
     public static UnityEvent ConfirmTryAgain;
     public static UnityEvent ConfirmHome;
 
-    public static GeneralPopUpData generalPopUpData = null;
+    public static GeneralPopUpData generalPopUpData;
 
     public static UnityEvent LoginToFacebook = new UnityEvent();
     public static bool FBSync = false;

@@ -472,19 +472,19 @@ public class GameManager : MonoBehaviour
         m_viewManager.SceneUnloaded(unloadedScene);
     }
 
-    public void ChangeScene(SceneType destinationScreen, float startDelay, float switchDuration)
+    public void ChangeScene(SceneType destinationScreen, float startDelay, float switchDuration = 1)
     {
         m_viewManager.ChangeScene(destinationScreen, startDelay, switchDuration);
     }
 
     //Opening a Pop-up which can overlap on another screen
-    public void OpenPopUpScreen(SceneType destinationScreen, float startDelay)
+    public void OpenPopUpScreen(SceneType destinationScreen, float startDelay = 0)
     {
         m_viewManager.AddPopUpLoadUnloadToQueue(SceneChangeType.Open, destinationScreen, startDelay);
     }
 
     //Closing pop-ups, returns to the screens which were overlapped by pop-ups earlier
-    public void ClosePopUpScreen(SceneType currentScreen, float startDelay)
+    public void ClosePopUpScreen(SceneType currentScreen, float startDelay = 0.3f)
     {
         m_viewManager.AddPopUpLoadUnloadToQueue(SceneChangeType.Close, currentScreen, startDelay);
     }
@@ -733,7 +733,7 @@ public class GameManager : MonoBehaviour
         SetSFXState(m_profileManager.GetSFXState());
     }
 
-    public void ChangeSFXAudio(Audio audio, bool fadeBackgroundAudio, bool stopBackgroundAudio, bool loopState)
+    public void ChangeSFXAudio(Audio audio, bool fadeBackgroundAudio, bool stopBackgroundAudio, bool loopState = false)
     {
         m_audioManager.ChangeSFXAudio(audio, fadeBackgroundAudio, stopBackgroundAudio, loopState);
     }

@@ -97,7 +97,7 @@ public class GeneralPopupScript : PopUpScript
         // option button follows this rule.
         if (GameData.ConfirmYes != null)
         {
-            GameData.ConfirmYes();
+            GameData.ConfirmYes.Invoke();
             UnloadScene();
         }
     }
@@ -106,7 +106,7 @@ public class GeneralPopupScript : PopUpScript
     {
         if (GameData.ConfirmNo != null)
         {
-            GameData.ConfirmNo();
+            GameData.ConfirmNo.Invoke();
             UnloadScene();
         }
     }
@@ -115,7 +115,7 @@ public class GeneralPopupScript : PopUpScript
     {
         if (GameData.ConfirmCancel != null)
         {
-            GameData.ConfirmCancel();
+            GameData.ConfirmCancel.Invoke();
             UnloadScene();
         }
     }
@@ -124,7 +124,7 @@ public class GeneralPopupScript : PopUpScript
     {
         if (GameData.ConfirmOk != null)
         {
-            GameData.ConfirmOk();
+            GameData.ConfirmOk.Invoke();
             UnloadScene();
         }
     }
@@ -133,7 +133,7 @@ public class GeneralPopupScript : PopUpScript
     {
         if (GameData.ConfirmTryAgain != null)
         {
-            GameData.ConfirmTryAgain();
+            GameData.ConfirmTryAgain.Invoke();
             UnloadScene();
         }
     }
@@ -142,7 +142,7 @@ public class GeneralPopupScript : PopUpScript
     {
         if (GameData.ConfirmHome != null)
         {
-            GameData.ConfirmHome();
+            GameData.ConfirmHome.Invoke();
             UnloadScene();
         }
     }

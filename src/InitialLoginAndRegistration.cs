@@ -2,7 +2,6 @@ using Facebook.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Facebook.MiniJSON;
 using System;
 
 public class InitialLoginAndRegistration : PopUpScript

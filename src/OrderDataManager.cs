@@ -235,7 +235,7 @@ public class OrderDataManager : MonoBehaviour
                 break;
         }
 
-        if(Type == OrderType.Prize)
+        if(Type == OrderType.WonAsPrize)
         {
             m_itemSpecialImage.SetActive(true);
             GetComponent<Image>().sprite = m_imageBackgroundPrize;

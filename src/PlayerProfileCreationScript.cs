@@ -32,7 +32,7 @@ public class PlayerProfileCreationScript : PopUpScript
     {
         AssignCountries ();
 
-        // The popup type is read before it is put back to ErasableAway below, so a non-closable
+        // The popup type is read before it is put back to Closeable below, so a non-closable
         // request only lasts for one opening.
         m_popUpType = GameData.profileCreationPopUpType;
 
@@ -49,13 +49,13 @@ public class PlayerProfileCreationScript : PopUpScript
             GameData.FBSync = false;
         }
 
-        if (m_popUpType == PopupExistenceType.ErasableAway) {
+        if (m_popUpType == PopupExistenceType.Closeable) {
             m_closeButtton.gameObject.SetActive(true);
         } else {
             m_closeButtton.gameObject.SetActive(false);
         }
         //setting back to be safe.
-        GameData.profileCreationPopUpType = m_popUpType = PopupExistenceType.ErasableAway;
+        GameData.profileCreationPopUpType = m_popUpType = PopupExistenceType.Closeable;
 
         if (m_gameManager.IsFacebookConnected ()) {
             m_facebookButton.gameObject.SetActive (false);

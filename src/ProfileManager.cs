@@ -1,5 +1,4 @@
 using Facebook.Unity;
-using Stores;
 using System;
 using UnityEngine;
 using UnityEngine.Purchasing;

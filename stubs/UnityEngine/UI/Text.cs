@@ -4,17 +4,40 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public class Text : MonoBehaviour
+    public class Text : MaskableGraphic
     {
-        public string text { get; set; } = "";
+        string m_text = "";
+
+        public string text
+        {
+            get { return m_text; }
+            set { m_text = value ?? ""; }
+        }
     }
 
-    public class InputField : MonoBehaviour
+    public class InputField : Selectable
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+
         public SubmitEvent onEndEdit = new SubmitEvent();
 
-        public string text { get; set; } = "";
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+
+        string m_text = "";
+
+        /// <summary>Reported to onValueChanged when it changes.</summary>
+        public string text
+        {
+            get { return m_text; }
+            set
+            {
+                value = value ?? "";
+                if (m_text == value) return;
+                m_text = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 }

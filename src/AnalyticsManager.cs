@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Analytics;
+
+public class AnalyticsManager : MonoBehaviour
+{
+    public void SendAnalyticsEvent(AnalyticsEventType analyticsEventType)
+    {
+        Analytics.CustomEvent(analyticsEventType.ToString());
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.EventSystems: the event system and the UI base classes; no pointer events are raised.
+namespace UnityEngine.EventSystems
+{
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        public int pixelDragThreshold { get; set; } = 10;
+    }
+
+    public abstract class BaseInputModule : UIBehaviour
+    {
+        public abstract void Process();
+    }
+}
