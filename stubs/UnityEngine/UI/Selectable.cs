@@ -42,6 +42,7 @@ namespace UnityEngine.UI
     {
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
+        [Serializable]
         public class OptionData
         {
             public string text { get; set; }
