@@ -22,9 +22,13 @@ namespace UnityEngine.Networking
     {
         static readonly HttpClient s_client = new HttpClient();
 
+        /// <summary>Requests on the wire; a test's loop lets no time pass while there are some, as a fast network would.</summary>
+        internal static int s_inFlight;
+
         /// <summary>Runs the request on the thread pool; scripts read the result only once the task is complete (polled from the loop's thread).</summary>
         internal static Task<HttpResult> Send(string url, byte[] postData, Dictionary<string, string> headers)
         {
+            System.Threading.Interlocked.Increment(ref s_inFlight);
             return Task.Run(async () =>
             {
                 var result = new HttpResult();
@@ -58,6 +62,10 @@ namespace UnityEngine.Networking
                 catch (Exception e)
                 {
                     result.m_error = e.Message;
+                }
+                finally
+                {
+                    System.Threading.Interlocked.Decrement(ref s_inFlight);
                 }
                 return result;
             });
