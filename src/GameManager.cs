@@ -14,7 +14,7 @@ public class GameManager : MonoBehaviour
     private IAPManager m_iapManager;
     private WebServicesManager m_webServicesManager;
     private AudioManager m_audioManager;
-    private string m_deviceToken;
+    private string m_deviceToken = string.Empty;
     private AnalyticsManager m_analyticsManager;
 
 

@@ -78,7 +78,7 @@ public class ViewManager : MonoBehaviour
 		m_sceneLoadUnloadQueue = new Queue<LoadUnloadParameterData> ();
 
 		// Dictionary.Add throws on a duplicate key, so each popup type may appear only once.
-		// Critical popups are not limited by the one-normal-popup rule in OpenPopUpScreen.
+		// Critical popups skip the already-open check for normal popups in OpenPopUpScreen.
 		m_allPopUpsTypeData.Add (SceneType.AboutGame, PopUpType.NormalPopUp);
 		m_allPopUpsTypeData.Add (SceneType.AboutItem, PopUpType.NormalPopUp);
 		m_allPopUpsTypeData.Add (SceneType.BeforeGame, PopUpType.NormalPopUp);
@@ -256,13 +256,13 @@ public class ViewManager : MonoBehaviour
 			return;
 		}
 
-		// Only one normal popup at a time: if any normal popup is already stacked, the request is
-		// dropped and the gate is released. Critical popups skip this check.
+		// A normal popup that is already stacked is not opened again: the request is dropped and
+		// the gate is released. Critical popups skip this check.
 		if (m_allPopUpsTypeData [destinationScreen] == PopUpType.NormalPopUp) {
 			bool isOtherNormalPopUpOpen = false;
 
 			foreach (SceneType element in m_popUpStack) {
-				if (m_allPopUpsTypeData [element] == PopUpType.NormalPopUp) {
+				if (element == destinationScreen) {
 					isOtherNormalPopUpOpen = true;
 					break;
 				}
@@ -670,9 +670,8 @@ public class ViewManager : MonoBehaviour
 	public bool UpdateCoins (int coins)
 	{
 		bool result = false;
-		// On the home screen nothing is updated and false is returned. Otherwise the result
-		// reflects only the last script updated, not whether all of them succeeded.
-		if (m_currentScreenType != SceneType.HomeScreen) {
+		// The result reflects only the last script updated, not whether all of them succeeded.
+		{
 			ScreenScript screenScript = m_currentScreenScript;
 			if (screenScript) {
 				result = screenScript.UpdateCoins (coins);
@@ -686,13 +685,11 @@ public class ViewManager : MonoBehaviour
 
 			return result;
 		}
-
-		return false;
 	}
 
 	public bool UpdateTickets (long tickets)
 	{
-		if (m_currentScreenType != SceneType.HomeScreen) {
+		{
 			bool result = false;
 
 			ScreenScript screenScript = m_currentScreenScript;
@@ -708,8 +705,6 @@ public class ViewManager : MonoBehaviour
 
 			return result;
 		}
-
-		return false;
 	}
 
 	/// <summary>
