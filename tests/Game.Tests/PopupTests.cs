@@ -7,7 +7,7 @@ namespace Game.Tests
     public class PopupTests
     {
         [Fact]
-        public void AMessageOpensOverTheLoginPopup()
+        public void AMessageOpensOverTheLoginPopupAndItsOptionClosesIt()
         {
             using (var player = new Player())
             {
@@ -18,6 +18,10 @@ namespace Game.Tests
                 player.RunUntil(() => player.Top == "GeneralPopup");
                 Assert.Contains("Email ID is invalid", EngineHost.Show());
                 Assert.Equal(new[] { "HomeScreen", "InitialLoginRegistration", "GeneralPopup" }, EngineHost.LoadedScenes());
+
+                player.Press("GeneralPopupScript", "OkButtonPressed");
+                player.RunUntil(() => !player.Loaded("GeneralPopup"));
+                Assert.Equal("InitialLoginRegistration", player.Top);
             }
         }
     }
