@@ -4,6 +4,7 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Host
 {
@@ -22,6 +23,8 @@ namespace Host
             }) { IsBackground = true }.Start();
 
             Scenes.Register();
+            SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("Scene loaded: " + scene.name + " (" + mode + ")");
+            SceneManager.sceneUnloaded += scene => Console.WriteLine("Scene unloaded: " + scene.name);
             EngineHost.LoadFirstScene();
 
             var clock = Stopwatch.StartNew();

@@ -16,8 +16,6 @@ namespace Game.Tests
             using (var player = new Player())
             {
                 m_out.WriteLine("events: " + (GameData.StartButtonPressed == null) + " " + (GameData.PopUpClosed == null) + " " + (typeof(GameData).TypeInitializer == null));
-                typeof(GameData).TypeInitializer.Invoke(null, null);
-                m_out.WriteLine("events2: " + (GameData.StartButtonPressed == null));
                 player.SavedProfile(coins: 3);
                 player.Start();
                 player.Press("HomeScreenScript", "OpenBigBassWheel");

@@ -14,7 +14,9 @@ namespace Game.Tests
         [Fact]
         public void Probe10()
         {
-            using (var player = new Player())
+            var player = new Player();
+            using (player)
+            try
             {
                 player.SavedProfile(coins: 7);
                 player.Start();
@@ -36,8 +38,8 @@ namespace Game.Tests
                 player.Run(3f);
                 m_out.WriteLine(EngineHost.Show());
                 m_out.WriteLine("coins " + player.Store.Profiles["2001"].Coins);
-                foreach (var l in player.Log) m_out.WriteLine(l);
             }
+            finally { foreach (var l in player.Log) m_out.WriteLine(l); }
         }
     }
 }
