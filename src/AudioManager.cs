@@ -1,19 +1,11 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 //Plays the background music and the sound effects on two audio sources
 public class AudioManager : MonoBehaviour
 {
-    [System.Serializable]
-    public class AudioClipData
-    {
-        public Audio audio;
-        public AudioClip clip;
-    }
-
     [SerializeField] private AudioSource m_backgroundAudioSource;
     [SerializeField] private AudioSource m_sfxAudioSource;
-    [SerializeField] private List<AudioClipData> m_audioClips;
+    [SerializeField] private AudioClip m_backgroundMainClip, m_loadingClip, m_winClip, m_loseClip, m_keyMasterClip, m_clawGrabClip;
     [SerializeField] private float m_reducedBackgroundVolume = 0.2f;
 
     private float m_backgroundVolume;
@@ -27,15 +19,23 @@ public class AudioManager : MonoBehaviour
 
     private AudioClip GetAudioClip(Audio audio)
     {
-        // A clip missing from the list leaves the source without one
-        foreach (AudioClipData eachAudioClip in m_audioClips)
+        switch (audio)
         {
-            if (eachAudioClip.audio == audio)
-            {
-                return eachAudioClip.clip;
-            }
+            case Audio.BackgroundMain:
+                return m_backgroundMainClip;
+            case Audio.Loading:
+                return m_loadingClip;
+            case Audio.Win:
+                return m_winClip;
+            case Audio.Lose:
+                return m_loseClip;
+            case Audio.KeyMaster:
+                return m_keyMasterClip;
+            case Audio.ClawGrab:
+                return m_clawGrabClip;
+            default:
+                return null;
         }
-        return null;
     }
 
     #region Background Music

@@ -559,12 +559,13 @@ public class ProfileManager : MonoBehaviour
 
         ResetAllFirstGameplayBools();
 
-        // The pending ticket order status, count and game name are left as they are; only the
-        // prize order fields are cleared.
         SetPendingPrizeOrderStatus(false);
         SetPendingOrderID(string.Empty);
         SetPendingOrderType(string.Empty);
         SetPendingPrizeOrderGameName(string.Empty);
+        SetPendingTicketsOrderStatus(false);
+        SetPendingTicketCount(0);
+        SetPendingTicketsOrderGameName(string.Empty);
 
         SetRegistrationStatus(false);
 

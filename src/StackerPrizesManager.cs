@@ -16,7 +16,11 @@ public class StackerPrizesManager : PrizesManager
         base.Awake();
         m_majorPrizeParent = GameObject.FindWithTag("MajorPrize");
         m_minorPrizeParent = GameObject.FindWithTag("MinorPrize");
+    }
 
+    // The request names the current game, which is known once the scene has loaded
+    void Start()
+    {
         Initialization();
     }
 

@@ -250,15 +250,16 @@ public class ViewManager : MonoBehaviour
 
 	private void OpenPopUpScreen (SceneType destinationScreen, float startDelay)
 	{
-		// GeneralPopup is exempt, so a new confirmation can be requested while one is already
-		// showing; the normal-popup rule below still applies.
+		// GeneralPopup is exempt, here and below, so a new confirmation can be requested while one
+		// is already showing or closing.
 		if (m_currentPopUpType == destinationScreen && m_currentPopUpType != SceneType.GeneralPopup) {
+			m_loadUnloadInProgress = false;
 			return;
 		}
 
 		// A normal popup that is already stacked is not opened again: the request is dropped and
 		// the gate is released. Critical popups skip this check.
-		if (m_allPopUpsTypeData [destinationScreen] == PopUpType.NormalPopUp) {
+		if (m_allPopUpsTypeData [destinationScreen] == PopUpType.NormalPopUp && destinationScreen != SceneType.GeneralPopup) {
 			bool isOtherNormalPopUpOpen = false;
 
 			foreach (SceneType element in m_popUpStack) {

@@ -126,15 +126,19 @@ namespace UnityEngine.Purchasing
 
         public ProductCollection products { get; }
 
-        /// <summary>Answered at the next frame.</summary>
+        /// <summary>Answered a second later, as the store's payment sheet is by a player.</summary>
         public void InitiatePurchase(Product product)
         {
             bool approved = ApprovePurchases;
-            World.AtNextFrame(() =>
+            float answerAt = Time.unscaledTime + 1f;
+            Action answer = null;
+            answer = () =>
             {
-                if (approved) m_listener.ProcessPurchase(new PurchaseEventArgs(product));
+                if (Time.unscaledTime < answerAt) World.AtNextFrame(answer);
+                else if (approved) m_listener.ProcessPurchase(new PurchaseEventArgs(product));
                 else m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-            });
+            };
+            World.AtNextFrame(answer);
         }
 
         public T GetExtension<T>() where T : IStoreExtension { return this is T extension ? extension : default(T); }
