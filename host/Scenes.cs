@@ -38,9 +38,10 @@ namespace Host
             Add(SceneType.BigBassWheel, new[] { typeof(BigBassWheelScript) });
             Add(SceneType.KeyMaster, new[] { typeof(KeyMasterScript) }, new[] { typeof(KeyMasterGamePlay) }, new[] { typeof(KeyCollisionManager) },
                 new[] { typeof(KeyMasterPrizesManager) }, new[] { typeof(PrizeGroupPoolManager) });
-            Add(SceneType.BallDrop, new[] { typeof(BallDropScreenScript) }, new[] { typeof(BallPoolManager) }, new[] { typeof(TicketPopOutPoolManager) });
+            Add(SceneType.BallDrop, new[] { typeof(BallDropScreenScript) }, new[] { typeof(BallPoolManager) }, new[] { typeof(TicketPopOutPoolManager) },
+                new[] { typeof(HoleData) });
             Add(SceneType.Claw2d, new[] { typeof(Claw2dScript) }, new[] { typeof(ClawPrizesManager) }, new[] { typeof(PrizeGroupPoolManager) },
-                new[] { typeof(ClawPrizesPoolManager) });
+                new[] { typeof(ClawPrizesPoolManager) }, new[] { typeof(Claw2dWinTrigger) });
             Add(SceneType.LostScreen, new[] { typeof(LosePopUpScript) });
             Add(SceneType.HelpScreens, new[] { typeof(HelpPanelScreenScript) }, new[] { typeof(UnityEngine.UI.Extensions.HorizontalScrollSnap) },
                 new[] { typeof(UnityEngine.UI.Extensions.PaginationManager) });

@@ -10,7 +10,11 @@ public class ClawPrizesManager : PrizesManager
 	{
 		base.Awake();
 		m_clawPrizeParent = GameObject.FindWithTag("ClawPrize");
-		
+	}
+
+	// The request names the current game, which is known once the scene has loaded
+	private void Start()
+	{
 		Initialization();
 	}
 

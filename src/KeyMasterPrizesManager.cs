@@ -17,7 +17,11 @@ public class KeyMasterPrizesManager : PrizesManager
 		m_upperPrizeParent = GameObject.FindWithTag("UpperPrize");
 		m_middlePrizeParent = GameObject.FindWithTag("MiddlePrize");
 		m_lowerPrizeParent = GameObject.FindWithTag("LowerPrize");
-		
+	}
+
+	// The request names the current game, which is known once the scene has loaded
+	private void Start()
+	{
 		Initialization();
 	}
 

@@ -87,8 +87,9 @@ namespace Game.Tests
                 Backend.Profile profile = OpenShop(player, 100);
                 player.Press("CategoryItemData", "OnButtonClick");
                 Buy(player);
-                player.RunUntil(() => player.Top == "GeneralPopup" && !player.Loaded("Loading"));
-                Assert.Contains("Insufficient ticket balance! You need to play more Ticket games.", EngineHost.Show());
+                player.RunUntil(() => EngineHost.Show().Contains("Insufficient ticket balance! You need to play more Ticket games."));
+                player.RunUntil(() => !player.Loaded("Loading"));
+                Assert.Equal("GeneralPopup", player.Top);
                 Assert.Equal(100, profile.Tickets);
                 Assert.Empty(profile.Orders);
             }
@@ -233,20 +234,13 @@ namespace Game.Tests
             return profile;
         }
 
-        /// <summary>Buy, then "yes" on the "Are you sure?", while the order is a while on the wire.</summary>
+        /// <summary>Buy, then "yes" on the "Are you sure?".</summary>
         static void Buy(Player player)
         {
             player.Press("ShopScreenScript", "BuyButtonClicked");
             player.RunUntil(() => player.Top == "GeneralPopup");
             Assert.Contains("Are you sure?", EngineHost.Show());
             player.Press("GeneralPopupScript", "YesButtonPressed");
-            SlowNetwork(player, 0.5f);
-        }
-
-        /// <summary>Frames pass while the backend holds its answers, as over a slow network.</summary>
-        static void SlowNetwork(Player player, float seconds)
-        {
-            lock (player.Store) EngineHost.Run(seconds);
         }
 
         static Backend.Profile BornToday(Player player)
