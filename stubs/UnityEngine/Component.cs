@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: messages, coroutines and Invoke.
+// Stand-in for UnityEngine.Component, Behaviour and MonoBehaviour: messages and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,35 +25,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-
-        public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-
-        public bool TryGetComponent<T>(out T component) { return m_gameObject.TryGetComponent(out component); }
-
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
 
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
 
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-
-        public T[] GetComponentsInParent<T>() { return m_gameObject.GetComponentsInParent<T>(); }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_gameObject.BroadcastMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component
@@ -74,8 +52,6 @@ namespace UnityEngine
                 else Disabled();
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_enabled && !m_destroyed && gameObject.activeInHierarchy; } }
 
         /// <summary>The object became active in its hierarchy (or the behaviour was enabled there).</summary>
         internal virtual void Activated()
@@ -126,8 +102,6 @@ namespace UnityEngine
         internal bool m_started;
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
-
         internal override void OnAwake() { Messages.Send(this, "Awake"); }
 
         internal override void OnBecameEnabled()
@@ -147,7 +121,6 @@ namespace UnityEngine
         internal override void OnDestroying()
         {
             StopAllCoroutines();
-            CancelInvoke();
             if (m_awoken) Messages.Send(this, "OnDestroy");
         }
 
@@ -170,79 +143,15 @@ namespace UnityEngine
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
-            return StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new[] { value }));
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             if (routine == null) return;
             routine.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in m_coroutines.ToArray())
-            {
-                if (co.m_routine == routine) co.Stop();
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in m_coroutines.ToArray())
-            {
-                if (co.m_methodName == methodName) co.Stop();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in m_coroutines.ToArray()) co.Stop();
-        }
-
-        #endregion
-
-        #region Invoke
-
-        internal readonly List<Invocation> m_invocations = new List<Invocation>();
-
-        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            m_invocations.Add(new Invocation { m_method = methodName, m_at = Time.time + time, m_repeat = repeatRate });
-            World.Track(this);
-        }
-
-        public void CancelInvoke() { m_invocations.Clear(); }
-
-        public void CancelInvoke(string methodName) { m_invocations.RemoveAll(i => i.m_method == methodName); }
-
-        public bool IsInvoking() { return m_invocations.Count > 0; }
-
-        public bool IsInvoking(string methodName) { return m_invocations.Any(i => i.m_method == methodName); }
-
-        internal void RunInvocations()
-        {
-            foreach (Invocation inv in m_invocations.ToArray())
-            {
-                if (inv.m_at > Time.time || !m_invocations.Contains(inv)) continue;
-                if (inv.m_repeat > 0f) inv.m_at += inv.m_repeat;
-                else m_invocations.Remove(inv);
-                if (isActiveAndEnabled || inv.m_repeat <= 0f) Messages.Send(this, inv.m_method);
-            }
-        }
-
-        internal class Invocation
-        {
-            internal string m_method;
-            internal float m_at;
-            internal float m_repeat;
         }
 
         #endregion
@@ -266,8 +175,6 @@ namespace UnityEngine
             s_cache[key] = found;
             return found;
         }
-
-        internal static bool Has(Type type, string name) { return Find(type, name, 0) != null; }
 
         /// <summary>Calls the message if the script has it; an exception is logged and the loop goes on.</summary>
         internal static void Send(MonoBehaviour target, string name, object argument = null)

@@ -28,44 +28,11 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float m_until;
-
-        public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_until; } }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-
-        public override bool keepWaiting { get { return !m_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-
-        public override bool keepWaiting { get { return m_predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_isDone;
 
         public virtual bool isDone { get { return m_isDone; } }
-
-        public float progress { get { return isDone ? 1f : 0f; } }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed;
 
@@ -83,7 +50,6 @@ namespace UnityEngine
 
         internal readonly MonoBehaviour m_owner;
         internal readonly IEnumerator m_routine;
-        internal readonly string m_methodName;
         internal Wait m_wait;
         internal float m_resumeAt;
         internal Func<bool> m_until;
@@ -95,15 +61,6 @@ namespace UnityEngine
         {
             m_owner = owner;
             m_routine = routine;
-            m_methodName = MethodNameOf(routine);
-        }
-
-        static string MethodNameOf(IEnumerator routine)
-        {
-            // The compiler names a coroutine's class "<Method>d__N".
-            string n = routine.GetType().Name;
-            int end = n.IndexOf('>');
-            return n.StartsWith("<") && end > 1 ? n.Substring(1, end - 1) : n;
         }
 
         internal bool IsWaitingFor(Wait point)

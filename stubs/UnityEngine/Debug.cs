@@ -3,25 +3,17 @@ using System;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {
         public static void Log(object message) { Write(LogType.Log, message); }
 
-        public static void Log(object message, Object context) { Write(LogType.Log, message); }
-
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
-
-        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 
         public static void LogError(object message) { Write(LogType.Error, message); }
 
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 
         public static void LogException(Exception exception) { LogException(exception, null); }
 
@@ -29,8 +21,6 @@ namespace UnityEngine
         {
             Application.Report(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "");
         }
-
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
 
         static void Write(LogType type, object message)
         {

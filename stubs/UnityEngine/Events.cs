@@ -6,17 +6,11 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     [Serializable]
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> m_listeners = new List<Delegate>();
-
-        public int GetPersistentEventCount() { return 0; }
-
-        public void RemoveAllListeners() { m_listeners.Clear(); }
 
         /// <summary>Listeners added at run time are not copied by Instantiate: the copy starts empty.</summary>
         internal UnityEventBase CloneForCopy() { return (UnityEventBase)Activator.CreateInstance(GetType(), true); }
@@ -46,15 +40,5 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
 
         public void Invoke(T0 arg0) { InvokeAll(d => ((UnityAction<T0>)d)(arg0)); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { m_listeners.Add(call); }
-
-        public void RemoveListener(UnityAction<T0, T1> call) { m_listeners.Remove(call); }
-
-        public void Invoke(T0 arg0, T1 arg1) { InvokeAll(d => ((UnityAction<T0, T1>)d)(arg0, arg1)); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.GameObject: components, activation, tags and the finders by name and tag.
+// Stand-in for UnityEngine.GameObject: components, activation, tags and the finders by tag.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,16 +14,9 @@ namespace UnityEngine
         internal SceneManagement.SceneData m_scene;
         internal bool m_registered;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true)
         {
             World.Register(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         internal GameObject(string name, bool unregistered)
@@ -45,8 +38,6 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string tag) { return m_tag == tag; }
-
-        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(transform.root.gameObject.m_scene); } }
 
         public bool activeSelf { get { return m_activeSelf; } }
 
@@ -140,17 +131,6 @@ namespace UnityEngine
             return found;
         }
 
-        public Component GetComponent(string type)
-        {
-            return m_components.FirstOrDefault(c => c.GetType().Name == type && !c.m_destroyed);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = (T)(object)m_components.FirstOrDefault(c => c is T && !c.m_destroyed);
-            return component != null;
-        }
-
         public T[] GetComponents<T>() { return m_components.Where(c => c is T && !c.m_destroyed).Cast<T>().ToArray(); }
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -185,13 +165,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (Transform t = transform; t != null; t = t.m_parent) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
         static void CollectComponents<T>(GameObject go, bool includeInactive, List<T> list)
         {
             if (!includeInactive && !go.m_activeSelf) return;
@@ -201,29 +174,7 @@ namespace UnityEngine
 
         #endregion
 
-        #region Messages
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Component c in m_components.ToArray())
-            {
-                if (c is MonoBehaviour mb) Messages.Send(mb, methodName, value);
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (MonoBehaviour mb in GetComponentsInChildren<MonoBehaviour>()) Messages.Send(mb, methodName, value);
-        }
-
-        #endregion
-
         #region Finders
-
-        public static GameObject Find(string name)
-        {
-            return World.LiveGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-        }
 
         public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
@@ -239,6 +190,4 @@ namespace UnityEngine
 
         #endregion
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 }

@@ -21,10 +21,6 @@ namespace UnityEngine
             set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else m_name = value; }
         }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return m_instanceID; }
-
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_destroyed); }
@@ -60,14 +56,7 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
         public static Object Instantiate(Object original) { return Instantiate(original, null, false); }
-
-        public static Object Instantiate(Object original, Transform parent) { return Instantiate(original, parent, false); }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
@@ -112,8 +101,6 @@ namespace UnityEngine
             else World.DestroyAfter(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -130,13 +117,8 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object { return World.FindObjects(typeof(T)).Cast<T>().ToArray(); }
 
-        public static Object[] FindObjectsOfType(Type type) { return World.FindObjects(type).ToArray(); }
-
         #endregion
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     /// <summary>Copies objects the way Instantiate does: serialized fields only, references inside the copied hierarchy remapped.</summary>
     static class Cloner

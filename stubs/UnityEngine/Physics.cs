@@ -3,27 +3,20 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     public enum ForceMode2D { Force = 0, Impulse = 1 }
 
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2,
         FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
+        FreezePositionZ = 8
     }
 
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2 }
 
     public sealed class Rigidbody : Component
     {
@@ -54,10 +47,7 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
     }
 
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger { get; set; }
-    }
+    public class Collider2D : Behaviour { }
 
     public sealed class PolygonCollider2D : Collider2D { }
 
@@ -66,11 +56,7 @@ namespace UnityEngine
     {
         readonly Collider m_collider;
 
-        public Collision() { }
-
         internal Collision(Collider collider) { m_collider = collider; }
-
-        public Collider collider { get { return m_collider; } }
 
         public GameObject gameObject { get { return m_collider == null ? null : m_collider.gameObject; } }
     }

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Transform and RectTransform: the hierarchy and the position, rotation and scale it holds.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -30,44 +29,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return m_children.Count; } }
-
-        public Transform GetChild(int index) { return m_children[index]; }
-
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (m_parent == null) return;
-            m_parent.m_children.Remove(this);
-            m_parent.m_children.Insert(Mathf.Clamp(index, 0, m_parent.m_children.Count), this);
-        }
-
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-        public Transform Find(string name)
-        {
-            string[] parts = name.Split('/');
-            Transform t = this;
-            foreach (string part in parts)
-            {
-                t = t.m_children.Find(c => c.gameObject.name == part);
-                if (t == null) return null;
-            }
-            return t;
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_parent) if (t == parent) return true;
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_children.ToArray()) child.SetParent(null);
-        }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -122,11 +83,6 @@ namespace UnityEngine
             set { m_localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 lossyScale
-        {
-            get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); }
-        }
-
         public Vector3 position
         {
             get { return m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition); }
@@ -145,10 +101,6 @@ namespace UnityEngine
             set { rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 local = m_localRotation * Vector3.Scale(m_localScale, point) + m_localPosition;
@@ -162,35 +114,13 @@ namespace UnityEngine
             return new Vector3(Div(p.x, m_localScale.x), Div(p.y, m_localScale.y), Div(p.z, m_localScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
-            else rotation = q * rotation;
-        }
-
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-        public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
             if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
             else rotation = q * rotation;
         }
@@ -206,7 +136,7 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public sealed class RectTransform : Transform
     {
@@ -240,21 +170,6 @@ namespace UnityEngine
 
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            if (axis == Axis.Horizontal) sizeDelta.x = size;
-            else sizeDelta.y = size;
-        }
-
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-        }
-
         internal void CopyLayout(RectTransform o)
         {
             anchoredPosition = o.anchoredPosition;
@@ -263,7 +178,5 @@ namespace UnityEngine
             anchorMax = o.anchorMax;
             pivot = o.pivot;
         }
-
-        public enum Axis { Horizontal, Vertical }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal static SceneData s_activeScene;
         internal static SceneData s_keptScene = NewKeptScene();
         internal static SceneData s_buildingScene;
-        internal static float s_levelLoadTime;
 
         static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         static readonly HashSet<MonoBehaviour> s_tracked = new HashSet<MonoBehaviour>();
@@ -34,7 +33,7 @@ namespace UnityEngine
 
         static SceneData NewKeptScene()
         {
-            return new SceneData { m_name = "DontDestroyOnLoad", m_buildIndex = -1, m_isLoaded = true };
+            return new SceneData { m_name = "DontDestroyOnLoad" };
         }
 
         internal static void Reset()
@@ -53,7 +52,6 @@ namespace UnityEngine
             s_nextFrame.Clear();
             SceneManager.ClearEvents();
             Time.Reset();
-            s_levelLoadTime = 0f;
         }
 
         #region Objects
@@ -250,13 +248,9 @@ namespace UnityEngine
                 foreach (SceneData old in s_loadedScenes.ToArray()) Unload(old);
             }
             KeyValuePair<string, Type[][]> definition = s_sceneList[buildIndex];
-            var scene = new SceneData { m_name = definition.Key, m_buildIndex = buildIndex, m_isLoaded = true };
+            var scene = new SceneData { m_name = definition.Key };
             s_loadedScenes.Add(scene);
-            if (mode == LoadSceneMode.Single || s_activeScene == null)
-            {
-                s_activeScene = scene;
-                s_levelLoadTime = Time.time;
-            }
+            if (mode == LoadSceneMode.Single || s_activeScene == null) s_activeScene = scene;
 
             SceneData previous = s_buildingScene;
             s_buildingScene = scene;
@@ -281,7 +275,6 @@ namespace UnityEngine
         static void Unload(SceneData scene)
         {
             foreach (GameObject root in scene.m_roots.ToArray()) DestroyNow(root);
-            scene.m_isLoaded = false;
             s_loadedScenes.Remove(scene);
             if (s_activeScene == scene) s_activeScene = s_loadedScenes.FirstOrDefault();
             SceneManager.RaiseUnloaded(scene);
@@ -327,10 +320,6 @@ namespace UnityEngine
                 Messages.Send(b, "Start");
             }, requireStarted: false);
             ForEachBehaviour(b => Messages.Send(b, "Update"));
-            foreach (MonoBehaviour b in s_behaviours.ToArray())
-            {
-                if (!b.m_destroyed && b.m_invocations.Count > 0) b.RunInvocations();
-            }
             ResumeCoroutines(Coroutine.Wait.NextFrame);
             ResumeCoroutines(Coroutine.Wait.Seconds);
             ResumeCoroutines(Coroutine.Wait.Condition);

@@ -10,17 +10,13 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public class RectOffset
     {
         public int left { get; set; }
         public int right { get; set; }
-        public int top { get; set; }
-        public int bottom { get; set; }
     }
 }
 

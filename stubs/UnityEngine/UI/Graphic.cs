@@ -27,10 +27,6 @@ namespace UnityEngine
 {
     public sealed class CanvasRenderer : Component
     {
-        float m_alpha = 1f;
-
-        public void SetAlpha(float alpha) { m_alpha = alpha; }
-
-        public float GetAlpha() { return m_alpha; }
+        public void SetAlpha(float alpha) { }
     }
 }
