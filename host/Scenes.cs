@@ -27,8 +27,9 @@ namespace Host
             Add(SceneType.GeneralPopup, new[] { typeof(GeneralPopupScript) });
             Add(SceneType.Stacker, new[] { typeof(StackerScript) }, new[] { typeof(StackerPrizesManager) }, new[] { typeof(PrizeGroupPoolManager) });
             Add(SceneType.Claw, new[] { typeof(Claw3DScript) }, new[] { typeof(ClawPrizesManager) }, new[] { typeof(PrizeGroupPoolManager) },
-                new[] { typeof(ClawPrizesPoolManager) }, new[] { typeof(CollisionManager) });
-            Add(SceneType.TicketClaw, new[] { typeof(TicketClawScript) }, new[] { typeof(ClawPrizesPoolManager) }, new[] { typeof(CollisionManager) });
+                new[] { typeof(ClawPrizesPoolManager) }, new[] { typeof(CollisionManager) }, new[] { typeof(ClawLimitTrigger) });
+            Add(SceneType.TicketClaw, new[] { typeof(TicketClawScript) }, new[] { typeof(ClawPrizesPoolManager) }, new[] { typeof(CollisionManager) },
+                new[] { typeof(ClawLimitTrigger) });
             Add(SceneType.BeforeGame, new[] { typeof(BeforeGameScript) });
             Add(SceneType.GamePrizes, new[] { typeof(PrizePanelScreenScript) });
             Add(SceneType.Victory, new[] { typeof(VictoryScript) });

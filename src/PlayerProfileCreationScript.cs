@@ -55,7 +55,7 @@ public class PlayerProfileCreationScript : PopUpScript
             m_closeButtton.gameObject.SetActive(false);
         }
         //setting back to be safe.
-        GameData.profileCreationPopUpType = m_popUpType = PopupExistenceType.Closeable;
+        GameData.profileCreationPopUpType = PopupExistenceType.Closeable;
 
         if (m_gameManager.IsFacebookConnected ()) {
             m_facebookButton.gameObject.SetActive (false);

@@ -278,8 +278,8 @@ public class UserRegistrationScript : PopUpScript
             m_months.options.Add(monthData);
         }
 
-        // The dates stay disabled until AssignDates runs from the month selection.
         m_months.value = 0;
+        AssignDates();
     }
 
     /// <summary>
@@ -325,6 +325,7 @@ public class UserRegistrationScript : PopUpScript
         }
 
         m_dates.value = 0;
+        SelectDate();
 
         //Enabling the inout of dates
         m_dates.interactable = true;
@@ -507,8 +508,7 @@ public class UserRegistrationScript : PopUpScript
         postRegister.Add("emailID", m_gameManager.GetIndividualPlayerData(PlayerDataType.EmailID));
         postRegister.Add("areaCode", m_contactInputFieldCode.text);
         postRegister.Add("contactNO", m_contactInputFieldNumber.text);
-        // These hold the values chosen in this session, or the stored ones for returning players;
-        // they stay null if no month or day was ever selected.
+        // These hold the values the dropdowns show, or the stored ones for returning players.
         postRegister.Add("birthDate", m_selectedDate);
         postRegister.Add("birthMonth", m_selectedMonth);
         postRegister.Add("city", m_city.text);

@@ -20,6 +20,12 @@ namespace Game.Tests
                 player.Start();
                 SignInWithEmail(player, "ann@example.com");
                 player.RunUntil(() => player.Top == "PlayerProfileCreation");
+                // Opened not closeable for a player with no profile: back asks to quit instead of closing it
+                EngineHost.Back();
+                player.RunUntil(() => player.Top == "GeneralPopup");
+                Assert.Contains("Are you sure you want to quit?", EngineHost.Show());
+                player.Press("GeneralPopupScript", "NoButtonPressed");
+                player.RunUntil(() => player.Top == "PlayerProfileCreation");
                 var profile = Player.Find<PlayerProfileCreationScript>();
                 Assert.Equal("Create Profile", Field<Button>(profile, "m_createProfileButton").GetComponentInChildren<Text>().text);
 
@@ -176,8 +182,10 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void ShippingDetailsAreRegistered()
+        [Theory]
+        [InlineData(false, "January", "1")]
+        [InlineData(true, "May", "12")]
+        public void ShippingDetailsAreRegistered(bool choosesBirthday, string month, string date)
         {
             using (var player = new Player())
             {
@@ -196,17 +204,20 @@ namespace Game.Tests
                     player.Type("UserRegistrationScript", typed.Substring(0, typed.IndexOf(' ')), typed.Substring(typed.IndexOf(' ') + 1));
                 }
                 Field<Dropdown>(registration, "m_USStatesDropdown").value = 43;
-                Field<Dropdown>(registration, "m_months").value = 4;
-                player.Press("UserRegistrationScript", "AssignDates");
-                Field<Dropdown>(registration, "m_dates").value = 11;
-                player.Press("UserRegistrationScript", "SelectDate");
+                if (choosesBirthday)
+                {
+                    Field<Dropdown>(registration, "m_months").value = 4;
+                    player.Press("UserRegistrationScript", "AssignDates");
+                    Field<Dropdown>(registration, "m_dates").value = 11;
+                    player.Press("UserRegistrationScript", "SelectDate");
+                }
                 Confirm(player, "UserRegistrationScript", "RegistrationClicked");
                 player.RunUntil(() => !player.Loaded("UserRegistration"));
 
                 Backend.Profile saved = player.Store.Profiles["2001"];
-                Assert.Equal(new[] { "Ann", "Lee", "1 Main St", "Austin", "Texas", "73301", "5550100", "May", "12", "United States" },
+                Assert.Equal(new[] { "Ann", "Lee", "1 Main St", "Austin", "Texas", "73301", "5550100", month, date, "United States" },
                     new[] { saved.FirstName, saved.LastName, saved.ShippingAddress, saved.City, saved.State, saved.ZipCode, saved.ContactNo, saved.BirthMonth, saved.BirthDate, saved.Country });
-                Assert.Equal(new[] { "Ann", "Lee", "1 Main St", "Austin", "Texas", "73301", "512", "5550100", "May", "12" },
+                Assert.Equal(new[] { "Ann", "Lee", "1 Main St", "Austin", "Texas", "73301", "512", "5550100", month, date },
                     new[] { PlayerPrefs.GetString("FIRST_NAME"), PlayerPrefs.GetString("LAST_NAME"), PlayerPrefs.GetString("ADDRESS1"), PlayerPrefs.GetString("CITY"),
                         PlayerPrefs.GetString("STATE"), PlayerPrefs.GetString("ZIPCODE"), PlayerPrefs.GetString("CONTACT_AREA_CODE"), PlayerPrefs.GetString("CONTACT_NUMBER"),
                         PlayerPrefs.GetString("BIRTH_MONTH"), PlayerPrefs.GetString("BIRTH_DATE") });
