@@ -61,6 +61,10 @@ namespace Host
                     if (target.Length != 2 || !EngineHost.Type(target[0], target[1], parts.Length > 2 ? parts[2] : ""))
                         Console.WriteLine("no such input field: " + command);
                     return 0;
+                case "set":
+                    if (target.Length != 2 || parts.Length < 3 || !EngineHost.Set(target[0], target[1], parts[2]))
+                        Console.WriteLine("no such dropdown option or toggle value: " + command);
+                    return 0;
                 case "back":
                     EngineHost.Back();
                     return 0;
@@ -73,7 +77,7 @@ namespace Host
                     EngineHost.Quit();
                     return 0;
                 default:
-                    Console.WriteLine("commands: call Type.Method [argument] | type Type.field text | back | show | wait seconds | quit");
+                    Console.WriteLine("commands: call Type.Method [argument] | type Type.field text | set Type.field value | back | show | wait seconds | quit");
                     return 0;
             }
         }

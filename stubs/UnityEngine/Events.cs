@@ -15,10 +15,13 @@ namespace UnityEngine.Events
         /// <summary>Listeners added at run time are not copied by Instantiate: the copy starts empty.</summary>
         internal UnityEventBase CloneForCopy() { return (UnityEventBase)Activator.CreateInstance(GetType(), true); }
 
-        /// <summary>Calls every listener in the order they were added; an exception goes on to the caller.</summary>
+        /// <summary>Calls every listener in the order they were added, skipping those whose object is destroyed; an exception goes on to the caller.</summary>
         protected void InvokeAll(Action<Delegate> call)
         {
-            foreach (Delegate listener in m_listeners.ToArray()) call(listener);
+            foreach (Delegate listener in m_listeners.ToArray())
+            {
+                if (!(listener.Target is Object target) || target) call(listener);
+            }
         }
     }
 

@@ -30,8 +30,8 @@ namespace Game.Tests
                 Assert.Equal("Create Profile", Field<Button>(profile, "m_createProfileButton").GetComponentInChildren<Text>().text);
 
                 player.Type("PlayerProfileCreationScript", "m_playerNameInputField", "Ann");
-                Field<Toggle>(profile, "m_femaleToggle").isOn = true;
-                Field<Dropdown>(profile, "m_countryDropdown").value = 37;
+                player.Set("PlayerProfileCreationScript", "m_femaleToggle", "true");
+                player.Set("PlayerProfileCreationScript", "m_countryDropdown", "37");
                 Confirm(player, "PlayerProfileCreationScript", "OpenConfirmationPopUp");
                 player.RunUntil(() => !player.Loaded("PlayerProfileCreation"));
 
@@ -203,12 +203,12 @@ namespace Game.Tests
                 {
                     player.Type("UserRegistrationScript", typed.Substring(0, typed.IndexOf(' ')), typed.Substring(typed.IndexOf(' ') + 1));
                 }
-                Field<Dropdown>(registration, "m_USStatesDropdown").value = 43;
+                player.Set("UserRegistrationScript", "m_USStatesDropdown", "43");
                 if (choosesBirthday)
                 {
-                    Field<Dropdown>(registration, "m_months").value = 4;
+                    player.Set("UserRegistrationScript", "m_months", "4");
                     player.Press("UserRegistrationScript", "AssignDates");
-                    Field<Dropdown>(registration, "m_dates").value = 11;
+                    player.Set("UserRegistrationScript", "m_dates", "11");
                     player.Press("UserRegistrationScript", "SelectDate");
                 }
                 Confirm(player, "UserRegistrationScript", "RegistrationClicked");

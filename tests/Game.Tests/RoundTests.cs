@@ -180,6 +180,12 @@ namespace Game.Tests
 
                 player.Press("LosePopUpScript", "ButtonClicked", "0");
                 player.RunUntil(() => EngineHost.LoadedScenes().SequenceEqual(new[] { "HomeScreen" }));
+
+                // The next game's round starts
+                OpenAndPlay(player, "Stacker", "StackerScript");
+                Assert.Equal(1, player.Store.Profiles["2001"].Coins);
+                StopRowsUpTo(player, 0);
+                Assert.Equal(1, (int)Field(Player.Find<StackerGameLogic>(), "m_currentRow"));
             }
         }
 

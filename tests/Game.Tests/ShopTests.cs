@@ -24,6 +24,10 @@ namespace Game.Tests
                 Assert.Contains("Are you sure you want to buy 4 coins for $ 0.99", EngineHost.Show());
 
                 player.Press("GeneralPopupScript", "YesButtonPressed");
+                // A player taps only buttons: the purchase's own handler is no button's, and the store's callback takes no text
+                Assert.False(EngineHost.Press("GameManager", "IAPPurchaseSucessful", "60"));
+                player.Press("IAPManager", "ProcessPurchase", "x");
+                Assert.Contains("Error: wrong argument for IAPManager.ProcessPurchase: x", player.Log);
                 player.RunUntil(() => EngineHost.Show().Contains("Purchase failed. Please try again later."));
                 player.RunUntil(() => !player.Loaded("Loading"));
                 Assert.Equal("GeneralPopup", player.Top);
