@@ -59,7 +59,7 @@ public class JoystickResult : MonoBehaviour
     }
 
     // The stronger axis wins; a released joystick (zero) is no direction
-    public static Direction GetDirection(Vector2 amount)
+    private static Direction GetDirection(Vector2 amount)
     {
         if (amount.x == 0 && amount.y == 0)
         {

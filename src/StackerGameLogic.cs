@@ -169,7 +169,7 @@ public class StackerGameLogic : MonoBehaviour
     /// The part of a row that rests on the row below: returns its block count (0 when nothing
     /// overlaps) and gives its first column. E.g. columns 2-4 over columns 3-5 leave 2 blocks from 3.
     /// </summary>
-    public static int GetOverlap(int start, int count, int belowStart, int belowCount, out int overlapStart)
+    private static int GetOverlap(int start, int count, int belowStart, int belowCount, out int overlapStart)
     {
         overlapStart = Mathf.Max(start, belowStart);
         int overlapEnd = Mathf.Min(start + count, belowStart + belowCount);

@@ -7,9 +7,4 @@ namespace UnityEngine.EventSystems
     {
         public int pixelDragThreshold { get; set; } = 10;
     }
-
-    public abstract class BaseInputModule : UIBehaviour
-    {
-        public abstract void Process();
-    }
 }

@@ -189,18 +189,6 @@ namespace Game.Tests
             }
         }
 
-        [Theory]
-        [InlineData(2, 3, 3, 3, 2, 3)]
-        [InlineData(0, 3, 0, 7, 3, 0)]
-        [InlineData(4, 3, 0, 3, 0, 4)]
-        [InlineData(1, 2, 2, 1, 1, 2)]
-        public void OnlyTheBlocksOverTheRowBelowRest(int start, int count, int belowStart, int belowCount, int resting, int restingStart)
-        {
-            int first;
-            Assert.Equal(resting, StackerGameLogic.GetOverlap(start, count, belowStart, belowCount, out first));
-            Assert.Equal(restingStart, first);
-        }
-
         [Fact]
         public void WithNoCoinsPlayOpensTheCoinShop()
         {

@@ -36,13 +36,11 @@ namespace Facebook.Unity
             if (account == null)
             {
                 AccessToken.CurrentAccessToken = null;
-                result.Cancelled = true;
                 result.ResultDictionary = new Dictionary<string, object> { { "cancelled", true } };
             }
             else
             {
-                AccessToken.CurrentAccessToken = new AccessToken(account[0]);
-                result.AccessToken = AccessToken.CurrentAccessToken;
+                AccessToken.CurrentAccessToken = new AccessToken();
                 result.ResultDictionary = new Dictionary<string, object> { { "user_id", account[0] } };
             }
             callback(result);
@@ -53,11 +51,8 @@ namespace Facebook.Unity
         {
             string[] account = Account();
             var result = new Result();
-            if (!IsLoggedIn || account == null || !query.StartsWith("me?"))
-            {
-                result.Error = "An active access token must be used to query information about the current user.";
-            }
-            else
+            // With no account signed in, or another node asked for, the answer holds no data.
+            if (IsLoggedIn && account != null && query.StartsWith("me?"))
             {
                 var data = new Dictionary<string, object> { { "url", account[3] } };
                 result.ResultDictionary = new Dictionary<string, object>

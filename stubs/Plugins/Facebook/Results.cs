@@ -5,16 +5,11 @@ namespace Facebook.Unity
 {
     public interface IResult
     {
-        string Error { get; }
-
         IDictionary<string, object> ResultDictionary { get; }
-
-        bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
@@ -23,24 +18,15 @@ namespace Facebook.Unity
 
     internal sealed class Result : ILoginResult, IGraphResult
     {
-        public string Error { get; set; }
-
         public IDictionary<string, object> ResultDictionary { get; set; }
-
-        public bool Cancelled { get; set; }
-
-        public AccessToken AccessToken { get; set; }
     }
 
     public class AccessToken
     {
-        internal AccessToken(string userId)
+        internal AccessToken()
         {
-            UserId = userId;
         }
 
         public static AccessToken CurrentAccessToken { get; internal set; }
-
-        public string UserId { get; private set; }
     }
 }

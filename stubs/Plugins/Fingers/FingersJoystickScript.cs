@@ -7,7 +7,6 @@ namespace DigitalRubyShared
 {
     public class FingersJoystickScript : MonoBehaviour
     {
-        [Tooltip("The image to move around like a joystick")]
         public Image JoystickImage;
 
         /// <summary>Called with the joystick's direction while it is moved.</summary>

@@ -1,20 +1,14 @@
-// Stand-in for Unity UI Extensions' VRInputModule: the cursor's position and the object it points at; a submit presses that object's button.
+// Stand-in for Unity UI Extensions' VRInputModule: the cursor's position; a submit presses the button of the object it points at, and hovering shows nothing.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI.Extensions
 {
-    public class VRInputModule : BaseInputModule
+    public class VRInputModule : UIBehaviour
     {
-        public static GameObject targetObject;
         public static Vector3 cursorPosition;
-
-        public override void Process()
-        {
-        }
 
         public static void PointerSubmit(GameObject obj)
         {
-            targetObject = obj;
             Button button = obj.GetComponent<Button>();
             if (button && button.interactable)
             {
@@ -24,15 +18,10 @@ namespace UnityEngine.UI.Extensions
 
         public static void PointerEnter(GameObject obj)
         {
-            targetObject = obj;
         }
 
         public static void PointerExit(GameObject obj)
         {
-            if (targetObject == obj)
-            {
-                targetObject = null;
-            }
         }
     }
 }
