@@ -79,8 +79,8 @@ public class BallDropScreenScript : TicketGameScreenScript
         Initialization();
         m_bonusBallsCount = 0;
         m_bonusBallsText.text = m_bonusBallsCount.ToString();
-        m_getGarlaRioJackpotWebServiceURL = "http://games.example/admin/api/get_garlario_jackpot_value";
-        m_setGarlaRioJackpotWebServiceURL = "http://games.example/admin/api/set_garlario_jackpot_value";
+        m_getGarlaRioJackpotWebServiceURL = "https://games.example/admin/api/get_garlario_jackpot_value";
+        m_setGarlaRioJackpotWebServiceURL = "https://games.example/admin/api/set_garlario_jackpot_value";
         m_currentTicketsWonValue = new Queue<long>();
         m_ballsYetInScene = new List<GameObject>();
         StartCoroutine(RequestMooJackPotValue());

@@ -30,7 +30,7 @@ public class CategoriesManager : MonoBehaviour
 
     private void Awake()
     {
-        m_getAllCategoriesWebServicesURL = "http://games.example/admin/api/get_all_categories";
+        m_getAllCategoriesWebServicesURL = "https://games.example/admin/api/get_all_categories";
         m_itemsTab = new List<Tab>();
     }
 
@@ -125,7 +125,7 @@ public class CategoriesManager : MonoBehaviour
                 {
                     initialItemID = itemData.ID;
                 }
-                m_gameManager.SendImageRequest("http://games.example/admin/public/uploads/gifts_thumbnails/" + item.imageName,
+                m_gameManager.SendImageRequest("https://games.example/admin/public/uploads/gifts_thumbnails/" + item.imageName,
                     (Sprite responseSprite) =>
                     {
                         if (responseSprite)

@@ -70,10 +70,10 @@ public class GameManager : MonoBehaviour
 
     private void Start()
     {
-        m_modifyCoinBalanceWebServicesURL = "http://arcade-backend.example/admin/api/update_coin_balance";
-        m_modifyTicketBalanceWebServicesURL = "http://arcade-backend.example/admin/api/update_ticket_balance";
-        m_getCoinBalanceWebServicesURL = "http://arcade-backend.example/admin/api/get_coin_balance";
-        m_getTicketBalanceWebServicesURL = "http://arcade-backend.example/admin/api/get_ticket_balance";
+        m_modifyCoinBalanceWebServicesURL = "https://arcade-backend.example/admin/api/update_coin_balance";
+        m_modifyTicketBalanceWebServicesURL = "https://arcade-backend.example/admin/api/update_ticket_balance";
+        m_getCoinBalanceWebServicesURL = "https://arcade-backend.example/admin/api/get_coin_balance";
+        m_getTicketBalanceWebServicesURL = "https://arcade-backend.example/admin/api/get_ticket_balance";
 
         StartGameAfter(1f);
     }
@@ -619,7 +619,7 @@ public class GameManager : MonoBehaviour
         Dictionary<string, string> otherData = new Dictionary<string, string>();
         otherData.Add("coins", difference.ToString());
         otherData.Add("updateType", updateType.ToString());
-        SendPostRequest(m_modifyCoinBalanceWebServicesURL, CoinResponseHandler, otherData);
+        SendPostRequest(m_modifyCoinBalanceWebServicesURL, responseHandler, otherData);
     }
 
     public void ModifyTicketBalance(long difference, Game WonFromGame, Action<string> responseHandler)
@@ -834,7 +834,7 @@ public class GameManager : MonoBehaviour
 
     public void PlaceOrder(Action<string> PlaceOrderResponse, Dictionary<string, string> otherRequestData)
     {
-        string _PlaceOrderURL = "http://arcade-backend.example/admin/api/create_order";
+        string _PlaceOrderURL = "https://arcade-backend.example/admin/api/create_order";
         SendPostRequest(_PlaceOrderURL, PlaceOrderResponse, otherRequestData);
     }
 

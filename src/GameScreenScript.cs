@@ -119,9 +119,10 @@ public class GameScreenScript : ScreenScript
                 m_gameManager.InternetNotAvailable();
             }
         }
-        catch
+        catch (Exception exception)
         {
-            m_gameManager.InternetNotAvailable();
+            Debug.LogException(exception);
+            m_gameManager.ServicesFailedToLoad();
         }
     }
 

@@ -64,7 +64,7 @@ public class HomeScreenScript : UIScreenScript {
     {
         m_gameManager = FindObjectOfType<GameManager>();
         m_placeOrderResponseData = new PlaceOrderResponseData();
-        m_checkUserBirthdayRequestURL = "http://game-backend.example/admin/api/check_user_birthday";
+        m_checkUserBirthdayRequestURL = "https://game-backend.example/admin/api/check_user_birthday";
     }
 
     private void Start()

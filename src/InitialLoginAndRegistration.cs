@@ -28,8 +28,8 @@ public class InitialLoginAndRegistration : PopUpScript
     private InputField m_enteredOTP;
 
     private RegisterUsingEmailResponseData m_registerUsingEmailResponseData;
-    private string m_registrationUsingEmailWebURL = "http://game-backend.example/admin/api/registration_using_email";
-    private string m_verifyOTPWebURL = "http://game-backend.example/admin/api/confirm_otp";
+    private string m_registrationUsingEmailWebURL = "https://game-backend.example/admin/api/registration_using_email";
+    private string m_verifyOTPWebURL = "https://game-backend.example/admin/api/confirm_otp";
     [SerializeField]
     private Animator m_OTPData;
     [SerializeField]
@@ -41,7 +41,7 @@ public class InitialLoginAndRegistration : PopUpScript
     private VerifyOTPResponseData m_verifyOTPResponseData;
     [SerializeField]
     private Button m_sendAgain;
-    private string m_userProfileWebServicesURL = "http://game-backend.example/admin/api/user_profile";
+    private string m_userProfileWebServicesURL = "https://game-backend.example/admin/api/user_profile";
 
     #region Fucntion to open respective scene on button press
 

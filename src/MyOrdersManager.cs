@@ -17,8 +17,7 @@ public class MyOrdersManager : MonoBehaviour
 
     private void Awake ()
     {
-        // Requests go over plain HTTP.
-        m_getMyOrdersWebServicesURL = "http://api.example/admin/api/get_my_orders";
+        m_getMyOrdersWebServicesURL = "https://api.example/admin/api/get_my_orders";
 
         m_gameManager = FindObjectOfType<GameManager> ();
     }
@@ -81,7 +80,7 @@ public class MyOrdersManager : MonoBehaviour
                 }
             }
         } else {
-            m_gameManager.InternetNotAvailable ();
+            m_gameManager.InvalidGameAccount ();
         }
     }
 
@@ -96,7 +95,7 @@ public class MyOrdersManager : MonoBehaviour
 		eachItemData.Type = (OrderType)Enum.Parse (typeof(OrderType), order.type);
 
 		// Each item's image.
-		m_gameManager.SendImageRequest ("http://api.example/admin/public/uploads/gifts_thumbnails/" + order.imageName, delegate(Sprite responseSprite) {
+		m_gameManager.SendImageRequest ("https://api.example/admin/public/uploads/gifts_thumbnails/" + order.imageName, delegate(Sprite responseSprite) {
             if (responseSprite) {
 				eachItemData.AssignPrizeImage (responseSprite);
 			} else {

@@ -156,7 +156,7 @@ public class OrderDataManager : MonoBehaviour
     private void Awake()
     {
         m_gameManager = FindObjectOfType<GameManager>();
-        m_createOrderWebServicesURL = "http://games.example/admin/api/create_order";
+        m_createOrderWebServicesURL = "https://games.example/admin/api/create_order";
     }
 
     void Start()

@@ -52,7 +52,7 @@ public class PrizeData : MonoBehaviour
         m_itemID = Convert.ToInt32(prize.ID);
 
         m_gameManager.SendImageRequest(
-            "http://arcade.example/admin/public/uploads/gifts_thumbnails/" + m_prizeImageName,
+            "https://arcade.example/admin/public/uploads/gifts_thumbnails/" + m_prizeImageName,
             (Sprite responseSprite) =>
             {
                 // The tile may have been destroyed before the download finished, hence the Unity

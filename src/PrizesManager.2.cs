@@ -26,7 +26,7 @@ public class PrizesManager : MonoBehaviour
         m_prizeGroupGameObjects = new List<GameObject>();
 
         m_allImagesLoaded = false;
-        m_getGameDetailsWebServicesURL = "http://prizes.example/admin/api/get_game_details";
+        m_getGameDetailsWebServicesURL = "https://prizes.example/admin/api/get_game_details";
     }
 
 
@@ -91,7 +91,7 @@ public class PrizesManager : MonoBehaviour
             prizeGroupHeadGameObject.transform.localEulerAngles = Vector3.zero;
             prizeGroupHeadGameObject.SetActive(true);
 
-            m_gameManager.SendImageRequest("http://prizes.example/admin/public/uploads/prizeGroup_thumbnails/" + eachPrizeGroup.prizeGroupImage, (Sprite responseSprite) =>
+            m_gameManager.SendImageRequest("https://prizes.example/admin/public/uploads/prizeGroup_thumbnails/" + eachPrizeGroup.prizeGroupImage, (Sprite responseSprite) =>
             {
                 SetImage(eachPrizeGroup, prizeGroupHeadGameObject, responseSprite);
             }, string.Empty);

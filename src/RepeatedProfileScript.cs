@@ -31,7 +31,7 @@ public class RepeatedProfileScript : PopUpScript
         m_numberOfTickets.text = GameData.UserProfileRepeatedEntry.tickets;
         m_numberOfOrders.text = GameData.UserProfileRepeatedEntry.orders_count;
 
-        m_replaceProfileWebServicesURL = "http://prizegames.example/admin/api/replace_profile";
+        m_replaceProfileWebServicesURL = "https://prizegames.example/admin/api/replace_profile";
 
         if (m_gameManager.GetIndividualPlayerData(PlayerDataType.UniqueID).Equals(0.ToString()))
         {
@@ -126,7 +126,11 @@ public class RepeatedProfileScript : PopUpScript
                         {
                             if (responseSprite.name.Equals("QuestionMark")) // If response has a question mark image, means image not available in server.
                             {
-                                m_playerProfileCreationScript.SetPictureUI();
+                                // Not loaded at this popup's Start, the profile popup opened below shows the picture from its own Start.
+                                if (m_playerProfileCreationScript != null)
+                                {
+                                    m_playerProfileCreationScript.SetPictureUI();
+                                }
                             }
                             else
                             {

@@ -24,7 +24,7 @@ public class ShopScreenScript : UIScreenScript
     {
         m_gameManager = FindObjectOfType<GameManager>();
 
-        m_createOrderWebServicesURL = "http://prizegames.example/admin/api/create_order";
+        m_createOrderWebServicesURL = "https://prizegames.example/admin/api/create_order";
     }
 
     void OnEnable()

@@ -181,8 +181,6 @@ public class UserRegistrationScript : PopUpScript
             {
                 m_statesInputField.gameObject.SetActive(false);
                 m_USStatesDropdown.gameObject.SetActive(true);
-                // Options are appended each time the country changes to the US, so repeated
-                // switches add duplicate entries.
                 AssignStates();
             }
             else
@@ -225,6 +223,7 @@ public class UserRegistrationScript : PopUpScript
         USStates usstates = JsonUtility.FromJson<USStates>(txt);
         m_USStatesList = usstates.States;
 
+        m_USStatesDropdown.ClearOptions();
         foreach(State state in m_USStatesList)
         {
             Dropdown.OptionData statesData = new Dropdown.OptionData();
@@ -232,8 +231,9 @@ public class UserRegistrationScript : PopUpScript
             m_USStatesDropdown.options.Add(statesData);
         }
 
-        // Index 1 is chosen by default, which is the second state in the file.
-        m_USStatesDropdown.value = 1;
+        // The stored state is shown; without one, index 1, the second state in the file.
+        int stateIndex = m_USStatesList.FindIndex(x => x.name == m_gameManager.GetIndividualPlayerData(PlayerDataType.State));
+        m_USStatesDropdown.value = stateIndex != -1 ? stateIndex : 1;
     }
 
     /// <summary>

@@ -79,7 +79,7 @@ public class WebServicesManager : MonoBehaviour
                 {
                     print("Its null");
                 }
-                formData.AddField(x.Key, x.Value);
+                formData.AddField(x.Key, x.Value ?? string.Empty);
             }
         }
 
@@ -214,10 +214,11 @@ public class WebServicesManager : MonoBehaviour
             yield break;
         }
 
-        Rect rec = new Rect(0, 0, www.texture.width, www.texture.height);
+        Texture2D texture = www.texture;
+        Rect rec = new Rect(0, 0, texture.width, texture.height);
         // The rect covers the whole texture with a centred pivot; a 256x128 download gives Rect(0,
         // 0, 256, 128).
-        Sprite imageSprite = Sprite.Create(www.texture, rec, Vector2.one * 0.5f);
+        Sprite imageSprite = Sprite.Create(texture, rec, Vector2.one * 0.5f);
 
         responseHandler(imageSprite);
     }
@@ -239,16 +240,18 @@ public class WebServicesManager : MonoBehaviour
         // the probe below.
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
+            m_isInternetAvailable = false;
             action(false);
             yield break;
         }
 
         // Any error from the probe counts as offline.
-        WWW www = new WWW("http://google.com");
+        WWW www = new WWW("https://google.com");
         // The timeout length follows the real request URL, not the probe URL.
         Coroutine TimeoutCoroutine = StartCoroutine(WaitForTimeout(requestURL,
             (InternetState state) =>
             {
+                m_isInternetAvailable = false;
                 action(false);
                 internetState = state;
             }));
@@ -265,11 +268,13 @@ public class WebServicesManager : MonoBehaviour
         if (www.error != null)
         {
             internetState = InternetState.NotConnected;
+            m_isInternetAvailable = false;
             action(false);
             yield break;
         }
 
         internetState = InternetState.Connected;
+        m_isInternetAvailable = true;
         action(true);
     }
 

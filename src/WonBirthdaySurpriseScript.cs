@@ -20,7 +20,7 @@ public class WonBirthdaySurpriseScript : PopUpScript
         // The amount shown comes from client-side GameData; the count stored afterwards is the
         // server's Balance.
         m_ticketsText.text = GameData.BirthdayGift_TicketsAmount.ToString();
-        m_claimBirthdayGiftRequestURL = "http://arcade.example/admin/api/claim_birthday_gift";
+        m_claimBirthdayGiftRequestURL = "https://arcade.example/admin/api/claim_birthday_gift";
         m_homeScreenScript = FindObjectOfType<HomeScreenScript>();
     }
 

@@ -90,7 +90,7 @@ public class WonPrizeScript : PopUpScript
     {
         string imageName = GameData.CurrentSelectedPrize.GetPrizeImageName();
         m_gameManager.SendImageRequest(
-            "http://games.example/admin/public/uploads/gifts/" + imageName, 
+            "https://games.example/admin/public/uploads/gifts/" + imageName, 
             (Sprite responseSprite) =>
             {
                 if(responseSprite)

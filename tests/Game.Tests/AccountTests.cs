@@ -100,14 +100,18 @@ namespace Game.Tests
             }
         }
 
-        [Fact]
-        public void AFacebookAccountInUseReplacesTheDevicesProfile()
+        [Theory]
+        [InlineData(Picture)]
+        [InlineData("http://127.0.0.1/admin/public/profiles/gone.jpg")]
+        public void AFacebookAccountInUseReplacesTheDevicesProfile(string picture)
         {
             using (var player = new Player())
             {
-                player.Store.Profiles["1500"] = new Backend.Profile { UniqueID = "1500", Name = "Bob", FacebookID = "fb77", FacebookImageID = Picture, Coins = 9, Tickets = 40, Country = "Norway" };
+                player.Store.Profiles["1500"] = new Backend.Profile { UniqueID = "1500", Name = "Bob", FacebookID = "fb77", FacebookImageID = picture, Coins = 9, Tickets = 40, Country = "Norway" };
                 Environment.SetEnvironmentVariable("FACEBOOK_ACCOUNT", "fb77;Bob;male;" + Picture);
                 player.Start();
+                // The scene's art: a picture the server no longer has comes back as this sprite.
+                Field<Sprite>(Player.Find<WebServicesManager>(), "m_questionMarkImage").name = "QuestionMark";
                 player.RunUntil(() => player.Loaded("InitialLoginRegistration"));
                 player.Press("InitialLoginAndRegistration", "ConnectWithFacebook");
                 player.RunUntil(() => player.Top == "RepeatedProfile");
@@ -118,6 +122,8 @@ namespace Game.Tests
                 Assert.Equal(new[] { "1500", "Bob", "fb77", "Norway", "9", "40" }, new[] { PlayerPrefs.GetString("UNIQUE_ID"), PlayerPrefs.GetString("USER_NAME"),
                     PlayerPrefs.GetString("FACEBOOK_ID"), PlayerPrefs.GetString("USER_COUNTRY"), PlayerPrefs.GetInt("USER_COIN_COUNT").ToString(), PlayerPrefs.GetString("USER_TICKET_COUNT") });
                 Assert.Single(player.Store.Profiles);
+                player.Run(1f);
+                Assert.DoesNotContain(player.Log, line => line.StartsWith("Exception"));
             }
         }
 
@@ -185,12 +191,13 @@ namespace Game.Tests
         [Theory]
         [InlineData(false, "January", "1")]
         [InlineData(true, "May", "12")]
-        public void ShippingDetailsAreRegistered(bool choosesBirthday, string month, string date)
+        public void ShippingDetailsAreRegistered(bool choosesStateAndBirthday, string month, string date)
         {
             using (var player = new Player())
             {
                 player.SavedProfile("Ann");
                 PlayerPrefs.SetString("USER_COUNTRY", "United States");
+                if (!choosesStateAndBirthday) PlayerPrefs.SetString("STATE", "Texas"); // a returning player keeps what is shown
                 player.Start();
                 player.Press("HomeScreenScript", "OpenSettings");
                 player.RunUntil(() => player.Top == "Settings");
@@ -203,9 +210,9 @@ namespace Game.Tests
                 {
                     player.Type("UserRegistrationScript", typed.Substring(0, typed.IndexOf(' ')), typed.Substring(typed.IndexOf(' ') + 1));
                 }
-                player.Set("UserRegistrationScript", "m_USStatesDropdown", "43");
-                if (choosesBirthday)
+                if (choosesStateAndBirthday)
                 {
+                    player.Set("UserRegistrationScript", "m_USStatesDropdown", "43");
                     player.Set("UserRegistrationScript", "m_months", "4");
                     player.Press("UserRegistrationScript", "AssignDates");
                     player.Set("UserRegistrationScript", "m_dates", "11");
