@@ -109,7 +109,7 @@ public class BigBassWheelScript : TicketGameScreenScript
         SetProbablityArray();
         CheckFirstInstall();
         //seed the random number generator with something unique
-        UnityEngine.Random.InitState(System.DateTime.Now.TimeOfDay.Seconds);
+        UnityEngine.Random.InitState((int)System.DateTime.Now.Ticks);
 
         Initialization();
         m_gameManager.HideLoading();

@@ -133,11 +133,11 @@ public class CategoriesManager : MonoBehaviour
                             ++imageLoadIndex;
                             itemData.PrizeSprite = responseSprite;
                             itemData.AssignItemImage(responseSprite);
+                        }
 
-                            if(initialItemID == itemData.ID)
-                            {
-                                SetInitialButtons();
-                            }
+                        if(initialItemID == itemData.ID)
+                        {
+                            SetInitialButtons();
                         }
                     },
                     string.Empty);

@@ -141,6 +141,8 @@ public class KeyMasterGamePlay : MonoBehaviour
 
         m_keyState = KeyState.NotMoving;
         m_gameState = GameState.Idle;
+        // The detector starts clear of the obstacles; entering one clears this, leaving it sets it again.
+        m_keyWinning = true;
 
         ChangeKeyColliderState(false);
         ToggleHorizontalMovementButtons(false);
@@ -473,7 +475,7 @@ public class KeyMasterGamePlay : MonoBehaviour
 
         timer = 0.0f;
         changedPosition = m_keyParent.anchoredPosition;
-        distance = (fromPosition.x - toPosition.x);
+        distance = Mathf.Abs(fromPosition.x - toPosition.x);
 
         while (timer < 1.0f)
         {

@@ -56,7 +56,7 @@ public class ObjectPoolManager : MonoBehaviour
 		// active.
 		if(m_canGrow)
 		{
-		 GameObject gameObject = Instantiate(m_pooledObjectPrefab);
+		 GameObject gameObject = m_insertRandomGameObjects ? Instantiate(m_listOfGameobjects[Random.Range(0, m_listOfGameobjects.Count)]) : Instantiate(m_pooledObjectPrefab);
 		 m_pooledObjectsList.Add(gameObject);
 		 return gameObject;
 		}

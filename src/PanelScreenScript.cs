@@ -29,6 +29,7 @@ public class PanelScreenScript : PopUpScript
 
     private bool m_panelOpenOnGameStart, m_panelOpenOnReset;
     private bool m_panelButtonsStateOnStart, m_panelButtonsStateOnReset, m_isResetting;
+    private Coroutine m_transitPanel;
 
     protected override void Awake()
     {
@@ -229,6 +230,7 @@ public class PanelScreenScript : PopUpScript
         {
             if(m_panelOpenOnReset)
             {
+                m_openButtonGameobject.SetActive(false);
                 startPosition = m_closedPosition;
                 endPosition = m_openPosition;
                 m_currentPanelState = PanelState.Open;
@@ -261,8 +263,12 @@ public class PanelScreenScript : PopUpScript
             }
         }
 
-        // A new coroutine is started for every call; any one still running is not stopped.
-        StartCoroutine(TransitPanel(startPosition, endPosition));
+        // A slide still running is stopped, so only the new one moves the panel.
+        if (m_transitPanel != null)
+        {
+            StopCoroutine(m_transitPanel);
+        }
+        m_transitPanel = StartCoroutine(TransitPanel(startPosition, endPosition));
     }
 
     private IEnumerator TransitPanel(Vector2 startPosition, Vector2 endPosition)

@@ -70,6 +70,8 @@ public class PrizeGroupData : MonoBehaviour
 
         if (m_prizeGroupButton)
         {
+            // A reused tile is enabled again: its earlier listener goes, so a click selects once.
+            m_prizeGroupButton.onClick.RemoveAllListeners();
             m_prizeGroupButton.onClick.AddListener(
                 delegate
                 {

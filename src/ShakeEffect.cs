@@ -74,10 +74,9 @@ public class ShakeEffect : MonoBehaviour
 		// Stores the origin again at every call so that ResetPosition returns to where this shake
 		// began.
 		m_originPosition = transform.position;
-		// The shake begins one second after the call, and ShakeOff is timed from the call itself,
-		// so a m_shakeTime below 1 ends before the shake starts.
+		// The shake begins one second after the call, and ShakeOff is timed from that start.
 		MonobehaviourExtended.WaitAndCall(this, 1f, () => { StartCoroutine(Shake()); });
-		MonobehaviourExtended.WaitAndCall(this, m_shakeTime, ShakeOff);
+		MonobehaviourExtended.WaitAndCall(this, 1f + m_shakeTime, ShakeOff);
 		
 	}
 
@@ -98,6 +97,7 @@ public class ShakeEffect : MonoBehaviour
 			timer += Time.deltaTime/0.5f;
 			yield return new WaitForEndOfFrame();
 		}
+		transform.position = m_originPosition;
 	}
 
 }

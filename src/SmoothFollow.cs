@@ -4,6 +4,7 @@ using UnityEngine;
 /// Camera rig that trails the target from behind at a fixed distance, easing only its yaw and
 /// height toward the target's each frame.
 /// </summary>
+[AddComponentMenu("Camera-Control/Smooth Follow")]
 public class SmoothFollow : MonoBehaviour
 {
     public Transform target;
@@ -12,7 +13,6 @@ public class SmoothFollow : MonoBehaviour
     public float heightDamping = 2;
     public float rotationDamping = 3;
 
-    [AddComponentMenu("Camera-Control/Smooth Follow")]
     void LateUpdate()
     {
         if (!target)

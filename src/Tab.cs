@@ -134,7 +134,7 @@ public class Tab : MonoBehaviour
         if (clickedButton != m_currentlySelectedButton)
         {
             SetCurrentData(clickedButton);
-            // Shown for every change of selection. Only AutoScroll hides it again.
+            // Shown for every change of selection of a scrollable tab. Only AutoScroll hides it again.
             EnableScrollBlocker();
             ButtonTransition(clickedButton);
 
@@ -157,7 +157,7 @@ public class Tab : MonoBehaviour
 
     private void EnableScrollBlocker()
     {
-        if (m_scrollBlocker)
+        if (m_scrollBlocker && m_isScrollable)
         {
             m_scrollBlocker.SetActive(true);
         }

@@ -198,9 +198,13 @@ public class VictoryScript : PopUpScript
 
     private void BackButtonClicked()
     {
-        Destroy(m_panelStack.Peek());
-        m_panelStack.Pop();
-        m_panelStack.Peek().SetActive(true);
+        // The first panel stays: there is none under it to go back to.
+        if (m_panelStack.Count > 1)
+        {
+            Destroy(m_panelStack.Peek());
+            m_panelStack.Pop();
+            m_panelStack.Peek().SetActive(true);
+        }
 
         switch (GameData.VictoryScreenType)
         {

@@ -222,12 +222,12 @@ public class ViewManager : MonoBehaviour
 					isTopPopUp = true;
 				}
 
+				// The script list runs parallel to the popup stack, so the unloaded popup's script
+				// is at its place there, below the top when a lower popup is unloaded.
+				m_popUpScriptStack.RemoveAt (m_popUpStack.IndexOf (unloadedSceneType));
 				// List.Remove drops only the first match, so with two GeneralPopup entries, the
 				// lower one is removed.
 				m_popUpStack.Remove (unloadedSceneType);
-				// Removes the script cached as current rather than the one belonging to the
-				// unloaded scene; the two differ when a popup below the top is unloaded.
-				m_popUpScriptStack.Remove (m_currentPopUpScript);
 
 				if (m_popUpStack.Count == 0) {
 					m_currentPopUpType = SceneType.None;
@@ -721,6 +721,11 @@ public class ViewManager : MonoBehaviour
 
 			if (screen) {
 				screen.PopUpClosed ();
+			}
+
+			// Closed by back, a quit prompt gives no callback, so its guard is released here.
+			if (m_currentPopUpType == SceneType.GeneralPopup) {
+				m_quitGamePopUpAlreadyOpen = false;
 			}
 
 			// The 0.3 second delay goes to the screen's UnloadPopUp transition.

@@ -77,9 +77,9 @@ public class WinBubbleEventHandler : MonoBehaviour
 		case BallDrop_TicketData.Tickets_25:
 		case BallDrop_TicketData.Tickets_50:
 			// Takes the digits from the enum member's name, so Tickets_25 shows "25"; None has no
-			// digits, giving an empty string that Convert.ToInt64 cannot parse.
+			// digits, giving an empty string and no tickets.
 			m_ticketsText.text = Regex.Match(ticketData.ToString(), @"\d+").Value;
-			m_currentTicketWinValues = System.Convert.ToInt64(m_ticketsText.text);
+			m_currentTicketWinValues = string.IsNullOrEmpty(m_ticketsText.text) ? 0 : System.Convert.ToInt64(m_ticketsText.text);
 			break;
 
 		case BallDrop_TicketData.MinorJackpot:

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityEvent and UnityAction as in Unity (a class with AddListener, RemoveListener, Invoke).
+// Stand-in for UnityEngine.Events: UnityEvent and UnityAction as in Unity (a class with AddListener, RemoveListener, RemoveAllListeners, Invoke).
 using System;
 using System.Collections.Generic;
 
@@ -31,6 +31,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
 
         public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
+        public void RemoveAllListeners() { m_listeners.Clear(); }
 
         public void Invoke() { InvokeAll(d => ((UnityAction)d)()); }
     }

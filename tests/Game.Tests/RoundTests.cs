@@ -200,6 +200,14 @@ namespace Game.Tests
                 Assert.Equal("CoinPurchaseScreen", player.Top);
                 Assert.DoesNotContain("Loading", EngineHost.LoadedScenes());
                 Assert.Equal(0, player.Store.Profiles["2001"].Coins);
+
+                // Opened while Loading closed under it, the coin shop still shows what is bought
+                UnityEngine.Purchasing.Store.ApprovePurchases = true;
+                player.Press("CoinPurchaseScript", "PurchaseButtonPressed", "3");
+                player.RunUntil(() => player.Top == "GeneralPopup");
+                player.Press("GeneralPopupScript", "YesButtonPressed");
+                player.RunUntil(() => player.Store.Profiles["2001"].Coins == 60 && !player.Loaded("Loading"));
+                Assert.Equal("60", Player.TextOf(Player.Find<CoinPurchaseScript>(), "coinCount"));
             }
         }
 

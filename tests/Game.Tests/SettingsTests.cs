@@ -79,6 +79,9 @@ namespace Game.Tests
                 }
 
                 Back(player, "GeneralPopup");
+                // Back closes the prompt (closeable in a blank scene), and asks again
+                Back(player, "Stacker");
+                Back(player, "GeneralPopup");
                 Assert.Contains("Are you sure you want to quit the game? All the progress will be lost!", EngineHost.Show());
                 player.Press("GeneralPopupScript", "YesButtonPressed");
                 player.RunUntil(() => player.Loaded("HomeScreen"));

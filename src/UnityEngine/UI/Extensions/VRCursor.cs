@@ -46,7 +46,10 @@ namespace UnityEngine.UI.Extensions
 		void OnTriggerExit (Collider other)
 		{
 			VRInputModule.PointerExit (other.gameObject);
-			currentCollider = null;
+			// Another element's enter may already have come first.
+			if (currentCollider == other) {
+				currentCollider = null;
+			}
 		
 		}
 	}
