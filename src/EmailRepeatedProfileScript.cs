@@ -101,7 +101,11 @@ public class EmailRepeatedProfileScript : PopUpScript
                     // then falls back to its default picture and nothing is saved.
                     if (responseSprite.name.Equals("QuestionMark"))
                     {
-                        m_playerProfileCreationScript.SetPictureUI();
+                        // Without a profile popup open at this pop-up's Start, there is none to show it.
+                        if (m_playerProfileCreationScript != null)
+                        {
+                            m_playerProfileCreationScript.SetPictureUI();
+                        }
                     }
                     else
                     {

@@ -64,8 +64,10 @@ namespace Game.Tests
         {
             using (var player = new Player())
             {
-                player.Store.Profiles["1500"] = new Backend.Profile { UniqueID = "1500", Name = "Bob", Email = "bob@example.com", Coins = 9, Tickets = 40, FirstName = "Robert", City = "Oslo" };
+                player.Store.Profiles["1500"] = new Backend.Profile { UniqueID = "1500", Name = "Bob", Email = "bob@example.com", Coins = 9, Tickets = 40, FirstName = "Robert", City = "Oslo",
+                    FacebookImageID = "http://127.0.0.1/admin/public/profiles/gone.jpg" };
                 player.Start();
+                Field<Sprite>(Player.Find<WebServicesManager>(), "m_questionMarkImage").name = "QuestionMark";
                 SignInWithEmail(player, "bob@example.com");
                 player.RunUntil(() => player.Top == "EmailRepeatedProfile");
                 var repeated = Player.Find<EmailRepeatedProfileScript>();
@@ -77,6 +79,9 @@ namespace Game.Tests
                 Assert.Equal(new[] { "1500", "Bob", "Robert", "Oslo", "9", "40" }, new[] { PlayerPrefs.GetString("UNIQUE_ID"), PlayerPrefs.GetString("USER_NAME"),
                     PlayerPrefs.GetString("FIRST_NAME"), PlayerPrefs.GetString("CITY"), PlayerPrefs.GetInt("USER_COIN_COUNT").ToString(), PlayerPrefs.GetString("USER_TICKET_COUNT") });
                 Assert.True(PlayerPrefsX.GetBool("USER_IS_PROFILE_CREATED") && PlayerPrefsX.GetBool("USER_IS_REGISTERED"));
+                // Its picture is no longer on the server
+                player.Run(1f);
+                Assert.DoesNotContain(player.Log, line => line.StartsWith("Exception"));
             }
         }
 
