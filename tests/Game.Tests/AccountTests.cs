@@ -11,6 +11,7 @@ namespace Game.Tests
     public class AccountTests
     {
         const string Picture = "http://127.0.0.1/admin/public/uploads/profiles/cleo.jpg";
+        const string GonePicture = "http://127.0.0.1/admin/public/profiles/gone.jpg";
 
         [Fact]
         public void ANewEmailSignsInWithItsCodeAndCreatesTheProfile()
@@ -65,7 +66,7 @@ namespace Game.Tests
             using (var player = new Player())
             {
                 player.Store.Profiles["1500"] = new Backend.Profile { UniqueID = "1500", Name = "Bob", Email = "bob@example.com", Coins = 9, Tickets = 40, FirstName = "Robert", City = "Oslo",
-                    FacebookImageID = "http://127.0.0.1/admin/public/profiles/gone.jpg" };
+                    FacebookImageID = GonePicture };
                 player.Start();
                 Field<Sprite>(Player.Find<WebServicesManager>(), "m_questionMarkImage").name = "QuestionMark";
                 SignInWithEmail(player, "bob@example.com");
@@ -107,7 +108,7 @@ namespace Game.Tests
 
         [Theory]
         [InlineData(Picture)]
-        [InlineData("http://127.0.0.1/admin/public/profiles/gone.jpg")]
+        [InlineData(GonePicture)]
         public void AFacebookAccountInUseReplacesTheDevicesProfile(string picture)
         {
             using (var player = new Player())
