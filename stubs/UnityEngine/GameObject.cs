@@ -64,10 +64,10 @@ namespace UnityEngine
             }
             else
             {
-                bool was = activeInHierarchy;
-                List<Behaviour> affected = was ? ActiveBehavioursInHierarchy() : null;
+                bool wasActive = activeInHierarchy;
+                List<Behaviour> affected = wasActive ? ActiveBehavioursInHierarchy() : null;
                 m_activeSelf = false;
-                if (was)
+                if (wasActive)
                 {
                     foreach (Behaviour b in affected) b.Deactivated();
                 }
