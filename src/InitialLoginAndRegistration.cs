@@ -90,9 +90,9 @@ public class InitialLoginAndRegistration : PopUpScript
             return;
         }
         m_gameManager.ShowLoading("Loading");
-        Dictionary<string, string> m_postVariables = new Dictionary<string, string>();
-        m_postVariables.Add("emailId", m_inputtedEmail.text);
-        m_gameManager.SendPostRequest(m_registrationUsingEmailWebURL, RegistrationUsingEmailResponse, m_postVariables);
+        Dictionary<string, string> postVariables = new Dictionary<string, string>();
+        postVariables.Add("emailId", m_inputtedEmail.text);
+        m_gameManager.SendPostRequest(m_registrationUsingEmailWebURL, RegistrationUsingEmailResponse, postVariables);
 
     }
 
@@ -127,10 +127,10 @@ public class InitialLoginAndRegistration : PopUpScript
     {
         m_gameManager.ShowLoading("Verifying");
 
-        Dictionary<string, string> m_postVariables = new Dictionary<string, string>();
-        m_postVariables.Add("emailId", m_inputtedEmail.text);
-        m_postVariables.Add("otp", m_enteredOTP.text.Trim());
-        m_gameManager.SendPostRequest(m_verifyOTPWebURL, OTPVerificationResponse, m_postVariables);
+        Dictionary<string, string> postVariables = new Dictionary<string, string>();
+        postVariables.Add("emailId", m_inputtedEmail.text);
+        postVariables.Add("otp", m_enteredOTP.text.Trim());
+        m_gameManager.SendPostRequest(m_verifyOTPWebURL, OTPVerificationResponse, postVariables);
     }
 
     private void OTPVerificationResponse(string responseText)
@@ -204,7 +204,6 @@ public class InitialLoginAndRegistration : PopUpScript
     public void ConnectWithFacebook()
     {
         m_gameManager.ShowLoading("Connecting to Facebook");
-        // ------------------------- #1 STEP -------------------------
         // Connect with Facebook
         m_gameManager.ConnectWithFacebook();
     }
@@ -213,7 +212,7 @@ public class InitialLoginAndRegistration : PopUpScript
     {
         m_gameManager.HideLoading();
         m_gameManager.ShowLoading("Updating Data");
-        Dictionary<string, string> m_postVariables = new Dictionary<string, string>();
+        Dictionary<string, string> postVariables = new Dictionary<string, string>();
 
         string name;
         GameData.FacebookData.TryGetValue("name", out name);
@@ -224,15 +223,14 @@ public class InitialLoginAndRegistration : PopUpScript
         string pic;
         GameData.FacebookData.TryGetValue("USER_PICTURE", out pic);
 
-        m_postVariables.Add("name", name);
-        m_postVariables.Add("sex", "NotDefine");
-        m_postVariables.Add("country", m_gameManager.GetIndividualPlayerData(PlayerDataType.Country));
-        m_postVariables.Add("fbID", fbID);
-        m_postVariables.Add("fbImageID", pic);
-        m_postVariables.Add("deviceToken", m_gameManager.GetDeviceToken());
-        string isNewProfile = "1";
-        m_postVariables.Add("isNewProfile", isNewProfile);
-        m_gameManager.SendPostRequest(m_userProfileWebServicesURL, FacebookLoginResponseHandler, m_postVariables);
+        postVariables.Add("name", name);
+        postVariables.Add("sex", "NotDefine");
+        postVariables.Add("country", m_gameManager.GetIndividualPlayerData(PlayerDataType.Country));
+        postVariables.Add("fbID", fbID);
+        postVariables.Add("fbImageID", pic);
+        postVariables.Add("deviceToken", m_gameManager.GetDeviceToken());
+        postVariables.Add("isNewProfile", "1");
+        m_gameManager.SendPostRequest(m_userProfileWebServicesURL, FacebookLoginResponseHandler, postVariables);
     }
 
 
@@ -257,7 +255,6 @@ public class InitialLoginAndRegistration : PopUpScript
                 SaveFacebookData();
 
                 m_gameManager.ShowLoading("Updating tickets and coins");
-                // ------------------------- #7 STEP -------------------------
                 // Get Player's Coins from Server
                 m_gameManager.GetCoinBalance(CoinResponse);
                 GameData.FBSync = true;
@@ -283,13 +280,13 @@ public class InitialLoginAndRegistration : PopUpScript
 
     private void CoinResponse(string responseText)
     {
-        InGameCurrencyResponse temp = JsonUtility.FromJson<InGameCurrencyResponse>(responseText);
-        if (temp.uniqueIDExists.Equals("1"))
+        InGameCurrencyResponse response = JsonUtility.FromJson<InGameCurrencyResponse>(responseText);
+        if (response.uniqueIDExists.Equals("1"))
         {
-            if (temp.Status.Equals("1"))
+            if (response.Status.Equals("1"))
             {
-                temp = JsonUtility.FromJson<InGameCurrencyResponse>(responseText);
-                m_gameManager.SetIndividualPlayerData(PlayerDataType.CoinCount, temp.Balance);
+                response = JsonUtility.FromJson<InGameCurrencyResponse>(responseText);
+                m_gameManager.SetIndividualPlayerData(PlayerDataType.CoinCount, response.Balance);
 
             }
             else
@@ -306,13 +303,13 @@ public class InitialLoginAndRegistration : PopUpScript
 
     private void TicketResponse(string responseText)
     {
-        InGameCurrencyResponse temp = JsonUtility.FromJson<InGameCurrencyResponse>(responseText);
-        if (temp.uniqueIDExists.Equals("1"))
+        InGameCurrencyResponse response = JsonUtility.FromJson<InGameCurrencyResponse>(responseText);
+        if (response.uniqueIDExists.Equals("1"))
         {
-            if (temp.Status.Equals("1"))
+            if (response.Status.Equals("1"))
             {
-                temp = JsonUtility.FromJson<InGameCurrencyResponse>(responseText);
-                m_gameManager.SetIndividualPlayerData(PlayerDataType.TicketCount, temp.Balance);
+                response = JsonUtility.FromJson<InGameCurrencyResponse>(responseText);
+                m_gameManager.SetIndividualPlayerData(PlayerDataType.TicketCount, response.Balance);
             }
             else
             {
@@ -347,12 +344,12 @@ public class InitialLoginAndRegistration : PopUpScript
     // ------------------------- OTHER -------------------------
     public void ActivateDeactivateLoginButton()
     {
-        bool check = false;
+        bool emailEmpty = false;
         if (string.IsNullOrEmpty(m_emailText.text))
         {
-            check = true;
+            emailEmpty = true;
         }
-        if (!check)
+        if (!emailEmpty)
         {
             m_registerButton.interactable = true;
             m_loginButton.interactable = true;
@@ -365,12 +362,12 @@ public class InitialLoginAndRegistration : PopUpScript
     }
     public void ActivateDeactivateOTPButton()
     {
-        bool check = false;
+        bool otpEmpty = false;
         if (string.IsNullOrEmpty(m_enteredOTP.text))
         {
-            check = true;
+            otpEmpty = true;
         }
-        if (!check)
+        if (!otpEmpty)
         {
             m_OTPButton.interactable = true;
 
