@@ -135,8 +135,8 @@ public class PlayerProfileCreationScript : PopUpScript
         // The countries JSON in Resources must load, or loadedFile is null and this throws.
         TextAsset loadedFile = (TextAsset)Resources.Load ("countries", typeof (TextAsset));
         string jsonString = loadedFile.text;
-        Countries myObject = JsonUtility.FromJson<Countries> (jsonString);
-        m_countryList = myObject.countries;
+        Countries countries = JsonUtility.FromJson<Countries> (jsonString);
+        m_countryList = countries.countries;
         foreach (Country country in m_countryList) {
             // Dropdown option indices line up with m_countryList, which lets the dropdown value
             // index the list directly.
@@ -174,8 +174,7 @@ public class PlayerProfileCreationScript : PopUpScript
         profileParams.Add ("emailID", m_playerEmailID.text);
         profileParams.Add ("deviceToken", m_gameManager.GetDeviceToken ());
         // The profile form always sends "0"; only the Facebook path sends "1".
-        string isNewProfile = "0";
-        profileParams.Add ("isNewProfile", isNewProfile);
+        profileParams.Add ("isNewProfile", "0");
 
         // Create and save are told apart by the button label set in Start, so that label text must
         // stay the same.
@@ -335,8 +334,7 @@ public class PlayerProfileCreationScript : PopUpScript
         profileParams.Add ("fbID", fbID);
         profileParams.Add ("fbImageID", picture);
         profileParams.Add ("deviceToken", m_gameManager.GetDeviceToken ());
-        string isNewProfile = "1";
-        profileParams.Add ("isNewProfile", isNewProfile);
+        profileParams.Add ("isNewProfile", "1");
 
         m_gameManager.SendPostRequest (m_userProfileWebServicesURL, FacebookLoginResponseHandler, profileParams);
     }
@@ -389,8 +387,8 @@ public class PlayerProfileCreationScript : PopUpScript
                 string profileImageName = m_gameManager.GetIndividualPlayerData(PlayerDataType.UniqueID).Replace (" ", string.Empty);
                 // The download is saved to disk before SetPictureUI reloads it from that file.
                 byte[] bytes = responseSprite.texture.EncodeToJPG ();
-                string tempPath = Path.Combine (Application.persistentDataPath, profileImageName + ".jpg");
-                File.WriteAllBytes (tempPath, bytes);
+                string filePath = Path.Combine (Application.persistentDataPath, profileImageName + ".jpg");
+                File.WriteAllBytes (filePath, bytes);
                 SetPictureUI ();
                 m_gameManager.UpdatePlayerProfileUI ();
                 m_gameManager.HideLoading ();
@@ -415,21 +413,21 @@ public class PlayerProfileCreationScript : PopUpScript
     public void CheckForChangeInButtonState()
     {
 
-        bool isAllGood = false;
+        bool anyFieldEmpty = false;
 
         // The flag is set when a field is empty, so the button is enabled only when both name and
         // email are filled in.
         if (string.IsNullOrEmpty(m_playerNameInputField.text))
         {
-            isAllGood = true;
+            anyFieldEmpty = true;
         }
 
         if (string.IsNullOrEmpty(m_playerEmailID.text))
         {
-            isAllGood = true;
+            anyFieldEmpty = true;
         }
 
-        if (!isAllGood)
+        if (!anyFieldEmpty)
         {
             m_createProfileButton.interactable = true;
         }
