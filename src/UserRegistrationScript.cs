@@ -103,13 +103,13 @@ public class UserRegistrationScript : PopUpScript
         m_compulsaryDropdowns = new List<Dropdown>();
         // Required fields are found by tag across every loaded scene, not only this pop-up, and
         // only active objects are returned.
-        GameObject[] myTags = GameObject.FindGameObjectsWithTag("CompulsaryInputFields");
-        foreach (GameObject compulsaryInputField in myTags)
+        GameObject[] taggedObjects = GameObject.FindGameObjectsWithTag("CompulsaryInputFields");
+        foreach (GameObject compulsaryInputField in taggedObjects)
 
             m_compulsaryInputFields.Add(compulsaryInputField.GetComponent<InputField>());
 
-        myTags = GameObject.FindGameObjectsWithTag("CompulsaryDropdowns");
-        foreach (GameObject compulsaryDropdowns in myTags)
+        taggedObjects = GameObject.FindGameObjectsWithTag("CompulsaryDropdowns");
+        foreach (GameObject compulsaryDropdowns in taggedObjects)
 
             m_compulsaryDropdowns.Add(compulsaryDropdowns.GetComponent<Dropdown>());
 
@@ -161,10 +161,10 @@ public class UserRegistrationScript : PopUpScript
     /// <summary>
     /// Chagne in the country selected, check if US selected or not
     /// </summary>
-    public void ChangeInCountryValue(int data)
+    public void ChangeInCountryValue(int countryIndex)
     {
         //Check for the US state needs
-        CheckForUSStates(m_countryList[data].name);
+        CheckForUSStates(m_countryList[countryIndex].name);
     }
 
     /// <summary>
@@ -217,10 +217,9 @@ public class UserRegistrationScript : PopUpScript
     /// </summary>
     private void AssignStates()
     {
-        TextAsset mytxtData = (TextAsset)Resources.Load("USStates", typeof(TextAsset));
-        string txt = mytxtData.text;
+        TextAsset statesFile = (TextAsset)Resources.Load("USStates", typeof(TextAsset));
 
-        USStates usstates = JsonUtility.FromJson<USStates>(txt);
+        USStates usstates = JsonUtility.FromJson<USStates>(statesFile.text);
         m_USStatesList = usstates.States;
 
         m_USStatesDropdown.ClearOptions();
@@ -346,10 +345,9 @@ public class UserRegistrationScript : PopUpScript
     /// </summary>
     private void AssignCountries()
     {
-        TextAsset mytxtData = (TextAsset)Resources.Load("countries", typeof(TextAsset));
-        string txt = mytxtData.text;
+        TextAsset countriesFile = (TextAsset)Resources.Load("countries", typeof(TextAsset));
 
-        Countries countries = JsonUtility.FromJson<Countries>(txt);
+        Countries countries = JsonUtility.FromJson<Countries>(countriesFile.text);
         m_countryList = countries.countries;
 
         foreach (Country country in m_countryList)
@@ -369,32 +367,32 @@ public class UserRegistrationScript : PopUpScript
     /// </summary>
     public void CheckForChangeInRegistrationButtonState()
     {
-        bool desableButton = false;
+        bool disableButton = false;
 
-        foreach (Dropdown dd in m_compulsaryDropdowns)
+        foreach (Dropdown dropdown in m_compulsaryDropdowns)
         {
             // Inactive controls are skipped, so only whichever state control is showing counts as
             // required.
-            if (dd.gameObject.activeInHierarchy && string.IsNullOrEmpty(dd.captionText.text))
+            if (dropdown.gameObject.activeInHierarchy && string.IsNullOrEmpty(dropdown.captionText.text))
             {
-                desableButton = true;
+                disableButton = true;
                 break;
             }
         }
 
-        if (!desableButton)
+        if (!disableButton)
         {
             foreach (InputField inputField in m_compulsaryInputFields)
             {
                 if (inputField.gameObject.activeInHierarchy && string.IsNullOrEmpty(inputField.text))
                 {
-                    desableButton = true;
+                    disableButton = true;
                     break;
                 }
             }
         }
 
-        if (!desableButton)
+        if (!disableButton)
         {
             // This runs only when every active required dropdown and input field has a value.
             m_registerButton.interactable = true;
