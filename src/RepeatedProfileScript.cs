@@ -137,19 +137,19 @@ public class RepeatedProfileScript : PopUpScript
                                 string fileName = m_gameManager.GetIndividualPlayerData(PlayerDataType.UniqueID).Replace(" ", string.Empty);
 
                                 //  Byte array of texture
-                                byte[] _bytesToSave = responseSprite.texture.EncodeToJPG();
+                                byte[] bytesToSave = responseSprite.texture.EncodeToJPG();
 
                                 //  Generate the path.
-                                string _fullPath = Path.Combine(Application.persistentDataPath, fileName + ".jpg");
+                                string fullPath = Path.Combine(Application.persistentDataPath, fileName + ".jpg");
 
                                 //  Save to local storage, keeping the file inside the data folder.
-                                if (IsInsideFolder(_fullPath, Application.persistentDataPath))
+                                if (IsInsideFolder(fullPath, Application.persistentDataPath))
                                 {
-                                    System.IO.File.WriteAllBytes(_fullPath, _bytesToSave);
+                                    System.IO.File.WriteAllBytes(fullPath, bytesToSave);
                                 }
                                 else
                                 {
-                                    Debug.LogWarning("Profile picture path outside data folder: " + _fullPath);
+                                    Debug.LogWarning("Profile picture path outside data folder: " + fullPath);
                                 }
                                 m_gameManager.HideLoading();
                             }
