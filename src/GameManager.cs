@@ -451,8 +451,8 @@ public class GameManager : MonoBehaviour
     {
         if (m_currentScreenType == SceneType.HomeScreen)
         {
-            bool parsedValue = Convert.ToBoolean(GetIndividualPlayerData(PlayerDataType.ProfileCreated));
-            if (parsedValue == false)
+            bool profileCreated = Convert.ToBoolean(GetIndividualPlayerData(PlayerDataType.ProfileCreated));
+            if (profileCreated == false)
             {
                 GameData.profileCreationPopUpType = PopupExistenceType.NotCloseable;
                 OpenPopUpScreen(SceneType.InitialLoginRegistration, 0.3f);
@@ -834,13 +834,13 @@ public class GameManager : MonoBehaviour
 
     public void PlaceOrder(Action<string> PlaceOrderResponse, Dictionary<string, string> otherRequestData)
     {
-        string _PlaceOrderURL = "https://arcade-backend.example/admin/api/create_order";
-        SendPostRequest(_PlaceOrderURL, PlaceOrderResponse, otherRequestData);
+        string placeOrderURL = "https://arcade-backend.example/admin/api/create_order";
+        SendPostRequest(placeOrderURL, PlaceOrderResponse, otherRequestData);
     }
 
-    public void CheckInternetConnection(string stringURL, Action<bool> action)
+    public void CheckInternetConnection(string requestURL, Action<bool> action)
     {
-        StartCoroutine(m_webServicesManager.CheckInternetConnection(stringURL, delegate (bool status) { action(status); }));
+        StartCoroutine(m_webServicesManager.CheckInternetConnection(requestURL, delegate (bool status) { action(status); }));
     }
 
     public void ResetProfile()
