@@ -72,21 +72,21 @@ public class WebServicesManager : MonoBehaviour
 
         if (otherData != null)
         {
-            foreach (KeyValuePair<string, string> x in otherData)
+            foreach (KeyValuePair<string, string> field in otherData)
             {
-                print("KEY : " + x.Key);
-                if (x.Value == null)
+                print("KEY : " + field.Key);
+                if (field.Value == null)
                 {
                     print("Its null");
                 }
-                formData.AddField(x.Key, x.Value ?? string.Empty);
+                formData.AddField(field.Key, field.Value ?? string.Empty);
             }
         }
 
         var www = new WWW(requestURL, formData.data, headers);
         // The request and the timer race. If the timer fires first, the handler gets the failure
         // text and the flag is set, so the late response is dropped below.
-        Coroutine TimeoutCoroutine = StartCoroutine(WaitForTimeout(requestURL,
+        Coroutine timeoutCoroutine = StartCoroutine(WaitForTimeout(requestURL,
             (InternetState state) =>
             {
                 responseHandler("Internet not available. Try again later.");
@@ -95,7 +95,7 @@ public class WebServicesManager : MonoBehaviour
 
         yield return www;
 
-        StopCoroutine(TimeoutCoroutine);
+        StopCoroutine(timeoutCoroutine);
 
         // Keeps the handler to a single call: a fired timeout has already reported.
         if (internetState != InternetState.NotKnown)
@@ -138,7 +138,7 @@ public class WebServicesManager : MonoBehaviour
 
         UnityWebRequest webRequest = UnityWebRequest.Get(url);
 
-        Coroutine TimeoutCoroutine = StartCoroutine(WaitForTimeout(url,
+        Coroutine timeoutCoroutine = StartCoroutine(WaitForTimeout(url,
             (InternetState state) =>
             {
                 responseHandler("Internet not available. Try again later.");
@@ -147,7 +147,7 @@ public class WebServicesManager : MonoBehaviour
 
         yield return webRequest.Send();
 
-        StopCoroutine(TimeoutCoroutine);
+        StopCoroutine(timeoutCoroutine);
 
         if (internetState != InternetState.NotKnown)
         {
@@ -191,7 +191,7 @@ public class WebServicesManager : MonoBehaviour
         InternetState internetState = InternetState.NotKnown;
 
         WWW www = new WWW(requestURL);
-        Coroutine TimeoutCoroutine = StartCoroutine(WaitForTimeout(requestURL,
+        Coroutine timeoutCoroutine = StartCoroutine(WaitForTimeout(requestURL,
             (InternetState state) =>
             {
                 responseHandler(m_questionMarkImage);
@@ -200,7 +200,7 @@ public class WebServicesManager : MonoBehaviour
 
         yield return www;
 
-        StopCoroutine(TimeoutCoroutine);
+        StopCoroutine(timeoutCoroutine);
 
         if (internetState != InternetState.NotKnown)
         {
@@ -248,7 +248,7 @@ public class WebServicesManager : MonoBehaviour
         // Any error from the probe counts as offline.
         WWW www = new WWW("https://google.com");
         // The timeout length follows the real request URL, not the probe URL.
-        Coroutine TimeoutCoroutine = StartCoroutine(WaitForTimeout(requestURL,
+        Coroutine timeoutCoroutine = StartCoroutine(WaitForTimeout(requestURL,
             (InternetState state) =>
             {
                 m_isInternetAvailable = false;
@@ -258,7 +258,7 @@ public class WebServicesManager : MonoBehaviour
 
         yield return www;
 
-        StopCoroutine(TimeoutCoroutine);
+        StopCoroutine(timeoutCoroutine);
 
         if (internetState != InternetState.NotKnown)
         {
@@ -278,7 +278,7 @@ public class WebServicesManager : MonoBehaviour
         action(true);
     }
 
-    IEnumerator WaitForTimeout(string requestURL, Action<InternetState> internetState)
+    IEnumerator WaitForTimeout(string requestURL, Action<InternetState> timeoutHandler)
     {
         float waitTime = 10f;
 
@@ -291,6 +291,6 @@ public class WebServicesManager : MonoBehaviour
 
         yield return new WaitForSeconds(waitTime);
         // Only reached if nobody stopped this coroutine first; a stopped timer never reports.
-        internetState(InternetState.NotConnected);
+        timeoutHandler(InternetState.NotConnected);
     }
 }
