@@ -15,7 +15,7 @@ public class ProfileManager : MonoBehaviour
 
     public bool IsProfileCreated
     {
-        get { return Convert.ToBoolean(PlayerPrefsX.GetBool("USER_IS_PROFILE_CREATED")); }
+        get { return PlayerPrefsX.GetBool("USER_IS_PROFILE_CREATED"); }
         set { PlayerPrefsX.SetBool("USER_IS_PROFILE_CREATED", value); }
     }
 
