@@ -47,16 +47,16 @@ public class PlayerData
     public string ZipCode { get; set; }
     public string City { get; set; }
 
-    /// <summary>
-    /// ToString returns only the name, gender, country and picture, leaving contact and address
-    /// details out.
-    /// </summary>
     public int Claw2dGamePlayCount { get; set; }
 
     public bool BombStatus { get; set; }
     public bool EarthquakeStatus { get; set; }
     public bool MilkStatus { get; set; }
 
+    /// <summary>
+    /// ToString returns only the name, gender, country and picture, leaving contact and address
+    /// details out.
+    /// </summary>
     public override string ToString()
     {
         return Name + " , " + Sex + " , " + Country + " , " + Picture;
