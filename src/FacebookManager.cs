@@ -37,9 +37,7 @@ public class FacebookManager : MonoBehaviour
 
     void FacebookData(IGraphResult graphData)
     {
-        var results = graphData.ResultDictionary;
-
-        SaveFacebookData(results);
+        SaveFacebookData(graphData.ResultDictionary);
 
         m_gameManager.FacebookDataRecieved();
     }
