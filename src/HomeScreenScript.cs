@@ -140,8 +140,8 @@ public class HomeScreenScript : UIScreenScript {
 
     private void GetInitialCoinAndTicketBalance()
     {
-        bool temp = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.ProfileCreated));
-        if (temp) {
+        bool isProfileCreated = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.ProfileCreated));
+        if (isProfileCreated) {
             SetInitialCoinAndTicketValue ();
 		}
     }
@@ -157,10 +157,10 @@ public class HomeScreenScript : UIScreenScript {
         {
             return;
         }
-        InGameCurrencyResponse temp = JsonUtility.FromJson<InGameCurrencyResponse>(responseString);
-        if (temp.uniqueIDExists.Equals("1")) {
-            if (temp.Status.Equals ("1")) {
-                m_gameManager.SetIndividualPlayerData (PlayerDataType.CoinCount, temp.Balance);
+        InGameCurrencyResponse coinResponse = JsonUtility.FromJson<InGameCurrencyResponse>(responseString);
+        if (coinResponse.uniqueIDExists.Equals("1")) {
+            if (coinResponse.Status.Equals ("1")) {
+                m_gameManager.SetIndividualPlayerData (PlayerDataType.CoinCount, coinResponse.Balance);
                 m_gameManager.GetTicketBalance (GetTicketResponse);
 			} else {
                 m_gameManager.ServicesFailedToLoad ();
@@ -176,12 +176,12 @@ public class HomeScreenScript : UIScreenScript {
         {
             return;
         }
-        InGameCurrencyResponse temp = JsonUtility.FromJson<InGameCurrencyResponse>(responseString);
-        if (temp.uniqueIDExists.Equals("1"))
+        InGameCurrencyResponse ticketResponse = JsonUtility.FromJson<InGameCurrencyResponse>(responseString);
+        if (ticketResponse.uniqueIDExists.Equals("1"))
         {
-            if (temp.Status.Equals("1"))
+            if (ticketResponse.Status.Equals("1"))
             {
-                m_gameManager.SetIndividualPlayerData(PlayerDataType.TicketCount, temp.Balance);
+                m_gameManager.SetIndividualPlayerData(PlayerDataType.TicketCount, ticketResponse.Balance);
             }
             else
             {
@@ -213,10 +213,10 @@ public class HomeScreenScript : UIScreenScript {
         }
     }
 
-    private void AssignProfilePicture(string playerName)
+    private void AssignProfilePicture(string uniqueID)
     {
-        playerName = playerName.Replace(" ", string.Empty);
-        string path = Path.Combine(Application.persistentDataPath, playerName + ".jpg");
+        uniqueID = uniqueID.Replace(" ", string.Empty);
+        string path = Path.Combine(Application.persistentDataPath, uniqueID + ".jpg");
         m_gameManager.SendImageRequest("file://" + path, (responseSprite) => { m_playerPictureImage.sprite = responseSprite; }, string.Empty);
     }
 
@@ -342,11 +342,11 @@ public class HomeScreenScript : UIScreenScript {
     IEnumerator OpenGameCoroutine(SceneType sceneType)
     {
         SetInputBlocker(true);
-        bool temp = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingPrizeOrderStatus));
+        bool hasPendingPrizeOrder = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingPrizeOrderStatus));
 
-        bool temp2 = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingTicketOrderStatus));
+        bool hasPendingTicketOrder = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingTicketOrderStatus));
 
-        if (temp || temp2)
+        if (hasPendingPrizeOrder || hasPendingTicketOrder)
         {
             m_gameManager.PendingOrderGameStart();
             SetInputBlocker(false);
@@ -421,11 +421,11 @@ public class HomeScreenScript : UIScreenScript {
 
 	private void PendingOrderManager()
     {
-        bool temp = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingPrizeOrderStatus));
+        bool hasPendingPrizeOrder = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingPrizeOrderStatus));
 
-        bool temp2 = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingTicketOrderStatus));
+        bool hasPendingTicketOrder = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingTicketOrderStatus));
 
-        if (temp||temp2)
+        if (hasPendingPrizeOrder||hasPendingTicketOrder)
         {
             m_pendingObject.SetActive(true);
         }
@@ -437,19 +437,19 @@ public class HomeScreenScript : UIScreenScript {
 
     public void PendingOrderButtonPressed()
     {
-        bool temp = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingPrizeOrderStatus));
-        bool temp2 = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingTicketOrderStatus));
+        bool hasPendingPrizeOrder = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingPrizeOrderStatus));
+        bool hasPendingTicketOrder = Convert.ToBoolean(m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingTicketOrderStatus));
 
-        if (temp)
+        if (hasPendingPrizeOrder)
         {
             m_gameManager.ShowLoading("Retrying Item Order");
-            Dictionary<string, string> temp3 = new Dictionary<string, string>();
-            temp3.Add("itemID", m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingOrderID));
-            temp3.Add("orderType", m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingOrderType));
-            temp3.Add("gameName", m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingOrderGameName));
-            m_gameManager.PlaceOrder(PlaceOrderResponse, temp3);
+            Dictionary<string, string> orderRequestData = new Dictionary<string, string>();
+            orderRequestData.Add("itemID", m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingOrderID));
+            orderRequestData.Add("orderType", m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingOrderType));
+            orderRequestData.Add("gameName", m_gameManager.GetIndividualPlayerData(PlayerDataType.PendingOrderGameName));
+            m_gameManager.PlaceOrder(PlaceOrderResponse, orderRequestData);
         }
-        else if (temp2)
+        else if (hasPendingTicketOrder)
         {
             m_gameManager.ShowLoading("Retrying to add Tickets");
             
@@ -466,18 +466,18 @@ public class HomeScreenScript : UIScreenScript {
 
         if (!responseData.Equals("Internet not available. Try again later."))
         {
-            InGameCurrencyResponse temp = JsonUtility.FromJson<InGameCurrencyResponse>(responseData);
-            if (temp.uniqueIDExists.Equals("1"))
+            InGameCurrencyResponse ticketsResponse = JsonUtility.FromJson<InGameCurrencyResponse>(responseData);
+            if (ticketsResponse.uniqueIDExists.Equals("1"))
             {
-                if (temp.InsufficientBalance.Equals("1"))
+                if (ticketsResponse.InsufficientBalance.Equals("1"))
                 {
                     m_gameManager.InsufficientTicketBalance();
                 }
                 else
                 {
-                    if (temp.Status.Equals("1"))
+                    if (ticketsResponse.Status.Equals("1"))
                     {
-                        m_gameManager.SetIndividualPlayerData(PlayerDataType.TicketCount, temp.Balance);
+                        m_gameManager.SetIndividualPlayerData(PlayerDataType.TicketCount, ticketsResponse.Balance);
 
                         m_gameManager.SetIndividualPlayerData(PlayerDataType.PendingTicketOrderStatus, "false");
                         m_pendingObject.SetActive(false);
