@@ -104,13 +104,13 @@ public class Tab : MonoBehaviour
         m_tabButtons[0].onClick.Invoke();
     }
 
-    public void SetButtonsOfTab(Button[] button)
+    public void SetButtonsOfTab(Button[] buttons)
     {
         // The caller's array is copied, so later edits to it do not change the tabs.
-        m_tabButtons = new Button[button.Length];
-        for (int i = 0; i < button.Length; i++)
+        m_tabButtons = new Button[buttons.Length];
+        for (int i = 0; i < buttons.Length; i++)
         {
-            m_tabButtons[i] = button[i];
+            m_tabButtons[i] = buttons[i];
         }
     }
 
