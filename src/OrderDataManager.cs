@@ -265,10 +265,10 @@ public class OrderDataManager : MonoBehaviour
 
     private void ConfirmBuying()
     {
-        m_gameManager.CreateGeneralPopUp("Are you sure?", GeneralPopUpOptions.yes, GeneralPopUpOptions.no, new UnityEngine.Events.UnityAction(() =>
+        m_gameManager.CreateGeneralPopUp("Are you sure?", GeneralPopUpOptions.yes, GeneralPopUpOptions.no, () =>
         {
             BuyAgainClicked(ID);
-        }), null);
+        }, null);
     }
 
     void BuyAgainClicked(string id)
