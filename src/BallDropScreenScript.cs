@@ -329,16 +329,16 @@ public class BallDropScreenScript : TicketGameScreenScript
 
     private void SetGarlaRioJackpotValueInBackend()
     {
-        Dictionary<string, string> m_data = new Dictionary<string, string>();
+        Dictionary<string, string> postData = new Dictionary<string, string>();
         if (m_wonGarlaRioJackpot)
         {
-            m_data.Add("wonGame","1");
+            postData.Add("wonGame","1");
         }
         else
         {
-            m_data.Add("wonGame", "0");
+            postData.Add("wonGame", "0");
         }
-        m_gameManager.SendPostRequest(m_setGarlaRioJackpotWebServiceURL, SetGarlaRioJackpotResponse, m_data);
+        m_gameManager.SendPostRequest(m_setGarlaRioJackpotWebServiceURL, SetGarlaRioJackpotResponse, postData);
     }
 
     void SetGarlaRioJackpotResponse(string responseString)

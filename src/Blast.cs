@@ -24,16 +24,16 @@ public class Blast : MonoBehaviour
 	private void BlastEffect()
 	{
 		// Only colliders within m_radius of the charge are gathered; other prizes are untouched.
-		var m_objectColliders = Physics2D.OverlapCircleAll(transform.position, m_radius);
+		var objectColliders = Physics2D.OverlapCircleAll(transform.position, m_radius);
 
-		foreach(Collider2D each in m_objectColliders)
+		foreach(Collider2D each in objectColliders)
 		{
-			var m_rigidbody = each.GetComponent<Rigidbody2D>();
+			var rigidBody = each.GetComponent<Rigidbody2D>();
 			// Boom plays only if at least one tagged prize with a Rigidbody2D is in range.
-			if(m_rigidbody && m_rigidbody.CompareTag("Claw2d_gift") )
+			if(rigidBody && rigidBody.CompareTag("Claw2d_gift") )
 			{
 				m_boomAnimator.SetTrigger("Boom");
-				m_rigidbody.AddExplosionForce(m_power, transform.position,m_radius, ForceMode2D.Impulse);
+				rigidBody.AddExplosionForce(m_power, transform.position,m_radius, ForceMode2D.Impulse);
 			}
 		}
 		m_dynamiteMeshRenderer.enabled = false;

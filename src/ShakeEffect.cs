@@ -34,11 +34,11 @@ public class ShakeEffect : MonoBehaviour
 	{
 		if(m_shakeOn)
 		{
-			Vector2 m_deltaPos = Random.insideUnitCircle * m_shakePower;
+			Vector2 deltaPos = Random.insideUnitCircle * m_shakePower;
 			// Each frame adds a random offset of up to m_shakePower, clamped to the four platform
 			// bounds, so the board cannot leave the platform.
-			transform.position = new Vector3(Mathf.Clamp(transform.position.x + m_deltaPos.x, m_platformLeftBound.position.x, m_platformRightBound.position.x), 
-			Mathf.Clamp(transform.position.y + m_deltaPos.y, m_platformLowerBound.position.y, m_platformUpperBound.position.y),
+			transform.position = new Vector3(Mathf.Clamp(transform.position.x + deltaPos.x, m_platformLeftBound.position.x, m_platformRightBound.position.x), 
+			Mathf.Clamp(transform.position.y + deltaPos.y, m_platformLowerBound.position.y, m_platformUpperBound.position.y),
 			transform.position.z);
 		}
 	}
