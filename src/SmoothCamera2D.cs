@@ -23,10 +23,10 @@ public class SmoothCamera2D : MonoBehaviour
         Vector3 topLeftPixel = Vector3.zero;
         Vector3 topRightPixel = new Vector3(Screen.width, 0, 0);
         // The world distance between the screen's top corners, which is the visible width.
-        float cameraHeight = Vector3.Distance(ToWorldSpace(topLeftPixel, Camera.main), ToWorldSpace(topRightPixel, Camera.main));
+        float cameraWidth = Vector3.Distance(ToWorldSpace(topLeftPixel, Camera.main), ToWorldSpace(topRightPixel, Camera.main));
         // Travel stops one view short of the background's end: a background 30 wide and a view 10
         // wide allow min x plus 20.
-        m_maxCameraPos.x = m_minCameraPos.x + (m_BGRenderer.bounds.size.x - cameraHeight);
+        m_maxCameraPos.x = m_minCameraPos.x + (m_BGRenderer.bounds.size.x - cameraWidth);
     }
 
     void FixedUpdate()
@@ -42,7 +42,6 @@ public class SmoothCamera2D : MonoBehaviour
     }
     public static Vector3 ToWorldSpace(Vector3 screenSpaceCoordinates, Camera camera)
     {
-        Vector3 ans = camera.ScreenToWorldPoint(screenSpaceCoordinates);
-        return ans;
+        return camera.ScreenToWorldPoint(screenSpaceCoordinates);
     }
 }
