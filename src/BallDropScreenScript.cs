@@ -235,14 +235,14 @@ public class BallDropScreenScript : TicketGameScreenScript
 
     void SetPopOutPoolManager(BallDrop_TicketData ticketData)
     {
-        GameObject poller = TicketPopOutPoolManager.m_ticketPopOutPoolManager.GetObjectFromPool();
-        poller.transform.SetParent(m_wonTicketsPopOutTransformParent);
-        poller.transform.localPosition = m_wonTicketsPopOutTransform.localPosition;
-        poller.transform.localRotation = m_wonTicketsPopOutTransform.localRotation;
-        poller.transform.localScale = Vector3.one;
-        poller.SetActive(true);
-        poller.GetComponent<Animator>().SetTrigger("WonTickets");
-        poller.GetComponent<WinBubbleEventHandler>().WinBubbledPopped(ticketData);
+        GameObject ticketPopOut = TicketPopOutPoolManager.m_ticketPopOutPoolManager.GetObjectFromPool();
+        ticketPopOut.transform.SetParent(m_wonTicketsPopOutTransformParent);
+        ticketPopOut.transform.localPosition = m_wonTicketsPopOutTransform.localPosition;
+        ticketPopOut.transform.localRotation = m_wonTicketsPopOutTransform.localRotation;
+        ticketPopOut.transform.localScale = Vector3.one;
+        ticketPopOut.SetActive(true);
+        ticketPopOut.GetComponent<Animator>().SetTrigger("WonTickets");
+        ticketPopOut.GetComponent<WinBubbleEventHandler>().WinBubbledPopped(ticketData);
     }
 
     public void ModifyBonusBalls(int modification)

@@ -377,8 +377,8 @@ public class Claw2dScript : PrizeGameScreenScript {
 		// On a non-winning round, the tongs let go after a random 1.8 to 6 seconds, so the grabbed
 		// gift falls.
 		if (!m_opportunity) {
-			float rand = Random.Range (1.8f, 6f);
-			MonobehaviourExtended.WaitAndCall (this, rand, () => {
+			float releaseDelay = Random.Range (1.8f, 6f);
+			MonobehaviourExtended.WaitAndCall (this, releaseDelay, () => {
 				foreach (Collider2D collider in m_tongsCollider) {
 					collider.enabled = false;
 				}

@@ -327,13 +327,13 @@ public class KeyMasterGamePlay : MonoBehaviour
         }
     }
 
-    IEnumerator HorizontalMovement(float value)
+    IEnumerator HorizontalMovement(float direction)
     {
         while (true)
         {
-            // value is -1 or 1, and x stays within the left and right limits. For example, a speed
+            // direction is -1 or 1, and x stays within the left and right limits. For example, a speed
             // of 200 at 0.016 s per frame moves the key 3.2 units.
-            Vector2 newPosition = new Vector2(Mathf.Clamp(m_keyParent.anchoredPosition.x + value * (Time.deltaTime * m_horizontalSpeed), m_leftKeyLimit, m_rightKeyLimit), m_keyParent.anchoredPosition.y);
+            Vector2 newPosition = new Vector2(Mathf.Clamp(m_keyParent.anchoredPosition.x + direction * (Time.deltaTime * m_horizontalSpeed), m_leftKeyLimit, m_rightKeyLimit), m_keyParent.anchoredPosition.y);
             m_keyParent.anchoredPosition = newPosition;
             yield return new WaitForEndOfFrame();
         }
