@@ -285,12 +285,12 @@ public class ViewManager : MonoBehaviour
 
 	private void ClosePopUpScreen (SceneType currentScreen, float startDelay)
 	{
-		PopUpScript m_popUpScript = GetPopUpScript (currentScreen);
+		PopUpScript popUpScript = GetPopUpScript (currentScreen);
 
 		// Input is disabled before the close animation, so taps during it do not reach the popup.
-		if (m_popUpScript) {
-			m_popUpScript.DisableCanvasInputs ();
-			m_popUpScript.CloseAnimation ();
+		if (popUpScript) {
+			popUpScript.DisableCanvasInputs ();
+			popUpScript.CloseAnimation ();
 		}
 
 		bool existingPopUp = false;
@@ -321,12 +321,12 @@ public class ViewManager : MonoBehaviour
 	/// <param name="delay">Delay.</param>
 	public void AddPopUpLoadUnloadToQueue (SceneChangeType sceneChangeType, SceneType sceneType, float delay)
 	{
-		LoadUnloadParameterData m_param;
-		m_param.sceneChangeType = sceneChangeType;
-		m_param.sceneTypeToLoadOrUnload = sceneType;
-		m_param.delay = delay;
+		LoadUnloadParameterData loadUnloadParameterData;
+		loadUnloadParameterData.sceneChangeType = sceneChangeType;
+		loadUnloadParameterData.sceneTypeToLoadOrUnload = sceneType;
+		loadUnloadParameterData.delay = delay;
 
-		m_sceneLoadUnloadQueue.Enqueue (m_param);
+		m_sceneLoadUnloadQueue.Enqueue (loadUnloadParameterData);
 
 		// Only one processing coroutine runs at a time; later enqueues are picked up by the
 		// running loop.
@@ -343,11 +343,11 @@ public class ViewManager : MonoBehaviour
 			if (!m_loadUnloadInProgress) {
 				m_loadUnloadInProgress = true;
 
-				LoadUnloadParameterData m_loadUnloadParameterData = m_sceneLoadUnloadQueue.Dequeue ();
-				if (m_loadUnloadParameterData.sceneChangeType == SceneChangeType.Open) {
-					OpenPopUpScreen (m_loadUnloadParameterData.sceneTypeToLoadOrUnload, m_loadUnloadParameterData.delay);
+				LoadUnloadParameterData loadUnloadParameterData = m_sceneLoadUnloadQueue.Dequeue ();
+				if (loadUnloadParameterData.sceneChangeType == SceneChangeType.Open) {
+					OpenPopUpScreen (loadUnloadParameterData.sceneTypeToLoadOrUnload, loadUnloadParameterData.delay);
 				} else {
-					ClosePopUpScreen (m_loadUnloadParameterData.sceneTypeToLoadOrUnload, m_loadUnloadParameterData.delay);
+					ClosePopUpScreen (loadUnloadParameterData.sceneTypeToLoadOrUnload, loadUnloadParameterData.delay);
 				}
 			}
 
@@ -375,212 +375,212 @@ public class ViewManager : MonoBehaviour
 	/// </summary>
 	private ScreenScript GetScreenScript ()
 	{
-		ScreenScript m_screenScript;
+		ScreenScript screenScript;
 		switch (m_currentScreenType) {
 		case SceneType.SplashScreen:
 			{
-				m_screenScript = FindObjectOfType<SplashScreenScript> ();
+				screenScript = FindObjectOfType<SplashScreenScript> ();
 				break;
 			}
 
 		case SceneType.HomeScreen:
 			{
-				m_screenScript = FindObjectOfType<HomeScreenScript> ();
+				screenScript = FindObjectOfType<HomeScreenScript> ();
 				break;
 			}
 
 		case SceneType.MyOrdersScreen:
 			{
-				m_screenScript = FindObjectOfType<MyOrdersScreenScript> ();
+				screenScript = FindObjectOfType<MyOrdersScreenScript> ();
 				break;
 			}
 
 		case SceneType.Shop:
 			{
-				m_screenScript = FindObjectOfType<ShopScreenScript> ();
+				screenScript = FindObjectOfType<ShopScreenScript> ();
 				break;
 			}
 
 		case SceneType.Stacker:
 			{
-				m_screenScript = FindObjectOfType<StackerScript> ();
+				screenScript = FindObjectOfType<StackerScript> ();
 				break;
 			}
 
 		case SceneType.Claw:
 			{
-				m_screenScript = FindObjectOfType<Claw3DScript> ();
+				screenScript = FindObjectOfType<Claw3DScript> ();
 				break;
 			}
 
 		case SceneType.TicketClaw:
 			{
-				m_screenScript = FindObjectOfType<TicketClawScript> ();
+				screenScript = FindObjectOfType<TicketClawScript> ();
 				break;
 			}
 
 		case SceneType.BigBassWheel:
 			{
-				m_screenScript = FindObjectOfType<BigBassWheelScript> ();
+				screenScript = FindObjectOfType<BigBassWheelScript> ();
 				break;
 			}
 
 		case SceneType.KeyMaster:
 			{
-				m_screenScript = FindObjectOfType<KeyMasterScript> ();
+				screenScript = FindObjectOfType<KeyMasterScript> ();
 				break;
 			}
 
 		case SceneType.BallDrop:
 			{
-				m_screenScript = FindObjectOfType<BallDropScreenScript> ();
+				screenScript = FindObjectOfType<BallDropScreenScript> ();
 				break;
 			}
 
 		case SceneType.Claw2d:
 			{
-				m_screenScript = FindObjectOfType<Claw2dScript> ();
+				screenScript = FindObjectOfType<Claw2dScript> ();
 				break;
 			}
 
 		default:
 			{
-				m_screenScript = null;
+				screenScript = null;
 				Debug.LogError ("Screen script is null");
 				break;
 			}
 		}
 
-		return m_screenScript;
+		return screenScript;
 	}
 
 	private PopUpScript GetPopUpScript (SceneType sceneType)
 	{
-		PopUpScript m_popUpScript;
+		PopUpScript popUpScript;
 		switch (sceneType) {
 		case SceneType.PlayerProfileCreation:
 			{
-				m_popUpScript = FindObjectOfType<PlayerProfileCreationScript> ();
+				popUpScript = FindObjectOfType<PlayerProfileCreationScript> ();
 				break;
 			}
 
 		case SceneType.InitialLoginRegistration:
 			{
-				m_popUpScript = FindObjectOfType<InitialLoginAndRegistration> ();
+				popUpScript = FindObjectOfType<InitialLoginAndRegistration> ();
 				break;
 			}
 
 		case SceneType.AboutGame:
 			{
-				m_popUpScript = FindObjectOfType<AboutGameScript> ();
+				popUpScript = FindObjectOfType<AboutGameScript> ();
 				break;
 			}
 
 		case SceneType.CoinPurchaseScreen:
 			{
-				m_popUpScript = FindObjectOfType<CoinPurchaseScript> ();
+				popUpScript = FindObjectOfType<CoinPurchaseScript> ();
 				break;
 			}
 
 		case SceneType.Settings:
 			{
-				m_popUpScript = FindObjectOfType<SettingsScript> ();
+				popUpScript = FindObjectOfType<SettingsScript> ();
 				break;
 			}
 
 		case SceneType.GeneralPopup:
 			{
-				m_popUpScript = FindObjectOfType<GeneralPopupScript> ();
+				popUpScript = FindObjectOfType<GeneralPopupScript> ();
 				break;
 			}
 
 		case SceneType.AboutItem:
 			{
-				m_popUpScript = FindObjectOfType<AboutItemScript> ();
+				popUpScript = FindObjectOfType<AboutItemScript> ();
 				break;
 			}
 
 		case SceneType.UserRegistration:
 			{
-				m_popUpScript = FindObjectOfType<UserRegistrationScript> ();
+				popUpScript = FindObjectOfType<UserRegistrationScript> ();
 				break;
 			}
 
 		case SceneType.GamePrizes:
 			{
-				m_popUpScript = FindObjectOfType<PrizePanelScreenScript> ();
+				popUpScript = FindObjectOfType<PrizePanelScreenScript> ();
 				break;
 			}
 
 		case SceneType.BeforeGame:
 			{
-				m_popUpScript = FindObjectOfType<BeforeGameScript> ();
+				popUpScript = FindObjectOfType<BeforeGameScript> ();
 				break;
 			}
 
 		case SceneType.Victory:
 			{
-				m_popUpScript = FindObjectOfType<VictoryScript> ();
+				popUpScript = FindObjectOfType<VictoryScript> ();
 				break;
 			}
 
 		case SceneType.WonPrize:
 			{
-				m_popUpScript = FindObjectOfType<WonPrizeScript> ();
+				popUpScript = FindObjectOfType<WonPrizeScript> ();
 				break;
 			}
 
 		case SceneType.WonTicket:
 			{
-				m_popUpScript = FindObjectOfType<WonTicketScript> ();
+				popUpScript = FindObjectOfType<WonTicketScript> ();
 				break;
 			}
 
 		case SceneType.RepeatedProfile:
 			{
-				m_popUpScript = FindObjectOfType<RepeatedProfileScript> ();
+				popUpScript = FindObjectOfType<RepeatedProfileScript> ();
 				break;
 			}
 
 		case SceneType.EmailRepeatedProfile:
 			{
-				m_popUpScript = FindObjectOfType<EmailRepeatedProfileScript> ();
+				popUpScript = FindObjectOfType<EmailRepeatedProfileScript> ();
 				break;
 			}
 
 		case SceneType.Loading:
 			{
-				m_popUpScript = FindObjectOfType<LoadingScript> ();
+				popUpScript = FindObjectOfType<LoadingScript> ();
 				break;
 			}
 
 		case SceneType.LostScreen:
 			{
-				m_popUpScript = FindObjectOfType<LosePopUpScript> ();
+				popUpScript = FindObjectOfType<LosePopUpScript> ();
 				break;
 			}
 
 		case SceneType.HelpScreens:
 			{
-				m_popUpScript = FindObjectOfType<HelpPanelScreenScript> ();
+				popUpScript = FindObjectOfType<HelpPanelScreenScript> ();
 				break;
 			}
 
 		case SceneType.InvalidAccount:
 			{
-				m_popUpScript = FindObjectOfType<InvalidAccountScript> ();
+				popUpScript = FindObjectOfType<InvalidAccountScript> ();
 				break;
 			}
 
 		case SceneType.ContactUs:
 			{
-				m_popUpScript = FindObjectOfType<ContactUsScript> ();
+				popUpScript = FindObjectOfType<ContactUsScript> ();
 				break;
 			}
 
 		case SceneType.WonBirthdaySurprise:
 			{
-				m_popUpScript = FindObjectOfType<WonBirthdaySurpriseScript> ();
+				popUpScript = FindObjectOfType<WonBirthdaySurpriseScript> ();
 				break;
 			}
 
@@ -588,11 +588,11 @@ public class ViewManager : MonoBehaviour
 		case SceneType.SplashScreen:
 		default:
 			{
-				m_popUpScript = null;
+				popUpScript = null;
 				break;
 			}
 		}
-		return m_popUpScript;
+		return popUpScript;
 	}
 
 	/// <summary>
