@@ -102,7 +102,7 @@ public class ViewManager : MonoBehaviour
 		m_allPopUpsTypeData.Add (SceneType.WonBirthdaySurprise, PopUpType.NormalPopUp);
 	}
 
-	// To start the transition from currentScreenType to destinationScreen after certain delay, periodTime is the total duration it takes to transition fully.
+	// To start the transition from currentScreenType to destinationScreen after certain delay, switchDuration is the total duration it takes to transition fully.
 	public void ChangeScene (SceneType destinationScreen, float startDelay, float switchDuration)
 	{
 		// Requests to switch to the screen already shown are ignored, so repeated taps do not
