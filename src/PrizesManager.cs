@@ -48,23 +48,23 @@ public class PrizesManager : MonoBehaviour
     {
         // Passing true includes inactive children. Only objects carrying a CanvasRenderer are
         // found, so tagged objects without one are left out.
-        CanvasRenderer[] transforms = transform.GetComponentsInChildren<CanvasRenderer>(true);
-        List<GameObject> gameObject = new List<GameObject>();
+        CanvasRenderer[] canvasRenderers = transform.GetComponentsInChildren<CanvasRenderer>(true);
+        List<GameObject> taggedObjects = new List<GameObject>();
 
-        foreach (CanvasRenderer _transform in transforms)
+        foreach (CanvasRenderer canvasRenderer in canvasRenderers)
         {
-            if (_transform.tag == _tag)
+            if (canvasRenderer.tag == _tag)
             {
-                gameObject.Add(_transform.gameObject);
+                taggedObjects.Add(canvasRenderer.gameObject);
             }
         }
 
-        GameObject[] gameObjects = new GameObject[gameObject.Count];
+        GameObject[] gameObjects = new GameObject[taggedObjects.Count];
         int i = 0;
 
-        foreach (var _obj in gameObject)
+        foreach (var taggedObject in taggedObjects)
         {
-            gameObjects[i] = _obj;
+            gameObjects[i] = taggedObject;
             i++;
         }
 
