@@ -19,21 +19,21 @@ public class ObjectPoolManager : MonoBehaviour
         m_pooledObjectsList = new List<GameObject>();
         for (int i = 0; i < m_poolSize; i++)
         {
-			GameObject gameobject;
+			GameObject pooledObject;
 
 			// In random mode each slot copies a random list entry, so the list must not be empty.
 			if(!m_insertRandomGameObjects)
 			{
-            gameobject = Instantiate(m_pooledObjectPrefab);
+            pooledObject = Instantiate(m_pooledObjectPrefab);
 			}
 			else
 			{
-			gameobject = Instantiate(m_listOfGameobjects[Random.Range(0, m_listOfGameobjects.Count)]);
+			pooledObject = Instantiate(m_listOfGameobjects[Random.Range(0, m_listOfGameobjects.Count)]);
 			}
 
 			// Created inactive so GetObjectFromPool treats it as free.
-			gameobject.SetActive(false);
-            m_pooledObjectsList.Add(gameobject);
+			pooledObject.SetActive(false);
+            m_pooledObjectsList.Add(pooledObject);
         }
 	}
 
@@ -56,9 +56,9 @@ public class ObjectPoolManager : MonoBehaviour
 		// active.
 		if(m_canGrow)
 		{
-		 GameObject gameObject = m_insertRandomGameObjects ? Instantiate(m_listOfGameobjects[Random.Range(0, m_listOfGameobjects.Count)]) : Instantiate(m_pooledObjectPrefab);
-		 m_pooledObjectsList.Add(gameObject);
-		 return gameObject;
+		 GameObject pooledObject = m_insertRandomGameObjects ? Instantiate(m_listOfGameobjects[Random.Range(0, m_listOfGameobjects.Count)]) : Instantiate(m_pooledObjectPrefab);
+		 m_pooledObjectsList.Add(pooledObject);
+		 return pooledObject;
 		}
 
 		return null;
