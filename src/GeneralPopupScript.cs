@@ -37,13 +37,13 @@ public class GeneralPopupScript : PopUpScript
     private void CreateOptionButton(GeneralPopUpOptions option)
     {
         Button optionButton = Instantiate(m_optionButton);
-        RectTransform button = optionButton.GetComponent<RectTransform>();
+        RectTransform buttonRectTransform = optionButton.GetComponent<RectTransform>();
         optionButton.gameObject.transform.SetParent(m_optionsParent.transform);
         // Position, rotation and scale are reset after parenting so the new button fits the
         // parent's layout instead of keeping its prefab transform.
-        button.transform.localPosition = Vector3.zero;
-        button.transform.localEulerAngles = Vector3.zero;
-        button.transform.localScale = Vector3.one;
+        buttonRectTransform.transform.localPosition = Vector3.zero;
+        buttonRectTransform.transform.localEulerAngles = Vector3.zero;
+        buttonRectTransform.transform.localScale = Vector3.one;
         // The button label is the enum name itself, for example "tryagain".
         optionButton.GetComponentInChildren<Text>().text = option.ToString();
         switch (option)
