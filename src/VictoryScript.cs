@@ -158,9 +158,9 @@ public class VictoryScript : PopUpScript
 
     public GameObject[] GetChildObjects(string _tag, Transform parentTransform)
     {
-        CanvasRenderer[] canvasRenderer = parentTransform.GetComponentsInChildren<CanvasRenderer>(true);
+        CanvasRenderer[] canvasRenderers = parentTransform.GetComponentsInChildren<CanvasRenderer>(true);
         List<GameObject> returnObjects = new List<GameObject>();
-        foreach (CanvasRenderer child in canvasRenderer)
+        foreach (CanvasRenderer child in canvasRenderers)
         {
             if (child.tag == _tag)
             {
@@ -243,16 +243,16 @@ public class VictoryScript : PopUpScript
             prizeGroupName.text = GameData.CurrentSelectedPrizeGroup.m_prizeGroups.name;
         }
 
-        int firstPrizeIndex = 0;
+        int prizeIndex = 0;
         foreach (Prize prize in GameData.CurrentSelectedPrizeGroup.m_prizeGroups.prizes)
         {
             GameObject instantiatedPrizeItemData = Instantiate(m_prizeItemPrefab, prizeItemContainer.transform);
             PrizeData prizeData = instantiatedPrizeItemData.GetComponent<PrizeData>();
             prizeData.SetData(prize);
             m_prizeData.Add(prizeData);
-            if(firstPrizeIndex == 0)
+            if(prizeIndex == 0)
                 PrizeSelected(prizeData);
-            firstPrizeIndex++;
+            prizeIndex++;
         }
     }
 
