@@ -45,7 +45,7 @@ public class ScreenScript : MonoBehaviour
     {
         yield return new WaitForSeconds(openDelay);
 
-        SceneManager.LoadSceneAsync(destinationScreen.ToString(), LoadSceneMode.Additive);
+        SceneManager.LoadSceneAsync(destinationScreen, LoadSceneMode.Additive);
     }
 
     IEnumerator UnloadScene(string destinationScreen, float closeDelay)
