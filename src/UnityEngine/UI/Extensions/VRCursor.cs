@@ -18,13 +18,13 @@ namespace UnityEngine.UI.Extensions
 
 		void Update ()
 		{
-			Vector3 test=new Vector3 ();
-			test.x = (Input.mousePosition.x * xSens );
+			Vector3 cursorPosition=new Vector3 ();
+			cursorPosition.x = (Input.mousePosition.x * xSens );
 			// The y value is scaled and then shifted down one unit: mouse y 500 with ySens 0.01
 			// gives 4.
-			test.y=((Input.mousePosition.y * ySens) - 1);
-			test.z=transform.position.z;
-			transform.position = test;
+			cursorPosition.y=((Input.mousePosition.y * ySens) - 1);
+			cursorPosition.z=transform.position.z;
+			transform.position = cursorPosition;
 			VRInputModule.cursorPosition=this.transform.position;
 
 			// A click does nothing unless the cursor is currently inside a trigger collider.
